@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class TransitionColors
+{
+    public Color oldColor;
+    public Color newColor;
+}
