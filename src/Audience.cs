@@ -22,7 +22,7 @@ public class Audience : MonoBehaviour
 		LD.ShuffleList(possiblePositions);
 
 		List<string> untappedCharacters = InventoryManager.instance.GetUnlockedCharacters();
-		string activeCategoryID = Series.GetCategory(GameVars.activeCharacterData.categoryID);
+		string activeCategoryID = Series.GetCategory(GameVars.activeCharacterData.categoryID).id;
 
 		for ( int i = 0; i < untappedCharacters.Count; i++ )
 		{

@@ -299,7 +299,7 @@ public class CameraScript : MonoBehaviour
         }
         
 
-        Vector2 deltaPos = cameraSpeedOffset.GetEased(0.1f);
+        cameraSpeedOffset.GetEased(0.1f);
         if (targetCharacter != null)
         {
             if (targetCharacter.transform.localPosition.y > 200)

@@ -73,7 +73,7 @@ public class GiftModalManager : MonoBehaviour
     }
     void GiveGift()
     {
-        if (myGift.giftType == GiftType.CURRENCY)
+        if (myGift.giftType == GiftType.Currency)
         {
             currencyButtonInside.SetActive(true);
             grindableButtonInside.SetActive(false);
@@ -108,7 +108,7 @@ public class GiftModalManager : MonoBehaviour
 
         Color color1 = ColorSystem.Instance.Get("black");
         Color color2 = ColorSystem.Instance.Get("uiYellow");
-        if (myGift.giftType == GiftType.CURRENCY)
+        if (myGift.giftType == GiftType.Currency)
         {
             if (myGift.currency == GameCurrency.HC)
             {
@@ -197,7 +197,7 @@ public class GiftModalManager : MonoBehaviour
         //star on, pop
         star.enabled = true;
 
-        if (myGift.giftType == GiftType.CURRENCY)
+        if (myGift.giftType == GiftType.Currency)
         {
             //prize on
             giftImage.enabled = true;
@@ -319,7 +319,7 @@ public class GiftModalManager : MonoBehaviour
 
     public void ActionButton()
     {
-        if(myGift.giftType == GiftType.CURRENCY)
+        if(myGift.giftType == GiftType.Currency)
         {
             if (Yodo1U3dAdvert.VideoIsReady())
             {
@@ -358,7 +358,7 @@ public class GiftModalManager : MonoBehaviour
 
     public void ContinueButton()
     {
-        if (myGift.giftType == GiftType.CURRENCY)
+        if (myGift.giftType == GiftType.Currency)
         {
             StartCoroutine(WinCurrencySequence(myGift.currency, myGift.currencyAmount));
             AudioManager.instance.Play("cash");

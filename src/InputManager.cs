@@ -23,7 +23,7 @@ public class InputManager : MonoBehaviour
 
 	public void ActionButton()
 	{
-		if (GameManager.instance.gameState == GameState.Setup)
+		if (GameManager.instance.gameState == GameState.AwaitingPower)
 		{
 			EventManager.TriggerEvent("SetPower");
 		}

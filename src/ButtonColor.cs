@@ -1,0 +1,10 @@
+public enum ButtonColor
+{
+    Blue,
+    Orange,
+    Pink,
+    Yellow,
+    Disabled,
+    SecretSimonOn,
+    SecretSimonOff
+}

@@ -1,0 +1,9 @@
+public enum CameraFocus
+{
+    Face,
+    Launcher,
+    Gameplay,
+    Death,
+    Customise,
+    CompletedSet
+}

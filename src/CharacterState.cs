@@ -1,0 +1,6 @@
+public enum CharacterState
+{
+    OnTee,
+    InAir,
+    Landed
+}

@@ -1,0 +1,7 @@
+public enum GameCurrency
+{
+    SC,
+    HC,
+    XP,
+    Rank
+}

@@ -1,0 +1,10 @@
+public enum GameState
+{
+    Idle,
+    Customise,
+    AwaitingPower,
+    Aiming,
+    InFlight,
+    EndScreen,
+    Reloading
+}

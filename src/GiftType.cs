@@ -1,0 +1,5 @@
+public enum GiftType
+{
+    Currency,
+    Grindable
+}

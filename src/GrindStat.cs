@@ -1,0 +1,9 @@
+public enum GrindStat
+{
+    Power,
+    Jump,
+    Multiplier,
+    Offline,
+    Bounce,
+    Key
+}

@@ -1,0 +1,7 @@
+public enum GrindableType
+{
+    Common,
+    Uncommon,
+    Heroes,
+    Legendary
+}

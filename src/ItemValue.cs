@@ -1,0 +1,7 @@
+public enum ItemValue
+{
+    CommonGrindable,
+    UncommonGrindable,
+    AdWatchOnGrindableScreen,
+    MiniGame
+}

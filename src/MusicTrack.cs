@@ -1,0 +1,10 @@
+public enum MusicTrack
+{
+    FirstGrindable,
+    GrindableScreen,
+    GrindableScreenUnlock,
+    MiniGame,
+    GrabberBeep1,
+    GrabberBeep2,
+    Settings
+}

@@ -1,0 +1,7 @@
+public enum PrizeType
+{
+    SC,
+    HC,
+    Grindable,
+    Dud
+}

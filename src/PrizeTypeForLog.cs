@@ -1,0 +1,7 @@
+public enum PrizeTypeForLog
+{
+    SC,
+    HC,
+    GRINDABLE,
+    DUD
+}

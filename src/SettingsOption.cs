@@ -1,0 +1,6 @@
+public enum SettingsOption
+{
+    sfx,
+    music,
+    vibration
+}

@@ -1,0 +1,6 @@
+public enum ShotType
+{
+    Normal,
+    Perfect,
+    Scuff
+}

@@ -1,0 +1,9 @@
+public enum TestScript
+{
+    None,
+    OpenCharacterSelectScreen,
+    GoToRandomGrindable,
+    UnlockGrindable,
+    GrabberGame,
+    UnlockMultipleCharacters
+}

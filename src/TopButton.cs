@@ -1,0 +1,9 @@
+public enum TopButton
+{
+    Customise,
+    Settings,
+    Shop,
+    NoAds,
+    MiniGame,
+    Close
+}

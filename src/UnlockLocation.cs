@@ -1,0 +1,8 @@
+public enum UnlockLocation
+{
+    INRUN,
+    GIFT,
+    GRABBER,
+    CHESTGAME,
+    SECRET
+}

@@ -1,0 +1,7 @@
+public enum VoiceType
+{
+    Dead,
+    Jump,
+    Positive,
+    Negative
+}
