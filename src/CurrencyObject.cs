@@ -1,9 +1,9 @@
 /*
  * An in-run pickup (coin, gem or touch pickup) worth myAmount. When the grindable touches it,
- * AnimateToCorner collects it once: coins are multiplied by the Multiplier upgrade ("Earn coins
- * quicker": 1 + (level - 1) × coinMultiplierPerLevel, the value its tab shows) and fly to the run's
- * coin counter; gems fly to the gem counter and go straight into the save. UIManager does the
- * counting. isSpecial marks a coin worth more than one, which gets the bigger pickup sound.
+ * AnimateToCorner collects it once: coins fly to the run's coin counter (paid at the end of the
+ * run, where EndScoreScript applies the Multiplier upgrade); gems fly to the gem counter and go
+ * straight into the save. UIManager does the counting. isSpecial marks a coin worth more than
+ * one, which gets the bigger pickup sound.
  */
 using UnityEngine;
 
@@ -23,14 +23,8 @@ public class CurrencyObject : MonoBehaviour
         }
         collected = true;
 
-        int amount = myAmount;
-
         if (myCurrency == GameCurrency.SC)
         {
-            int level = InventoryManager.instance.GetGrindStat(GrindStat.Multiplier);
-            float multiplier = 1f + (level - 1f) * GameSettings.instance.coinMultiplierPerLevel;
-            amount = Mathf.RoundToInt(myAmount * multiplier);
-
             if (isSpecial)
             {
                 AudioManager.instance.Play("freemium0" + Random.Range(1, 7));
@@ -45,7 +39,7 @@ public class CurrencyObject : MonoBehaviour
             AudioManager.instance.Play("hcPickup");
         }
 
-        UIManager.instance.AnimateCurrencyToCorner(myCurrency, amount, transform.position);
+        UIManager.instance.AnimateCurrencyToCorner(myCurrency, myAmount, transform.position);
         Destroy(gameObject);
     }
 }

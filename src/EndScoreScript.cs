@@ -1,8 +1,10 @@
 /*
  * The end-of-run score panel. ShowEndScore shows the distance and whether it is a new high score.
- * AddBonus pays the distance bonus (GameVars.runEarnings, worked out by GameManager.GetEarnings)
- * into the run's coin counter, then, once the score and any key have been shown, opens the
- * earnings panel through GameManager.AfterEndDelay. The wait follows
+ * AddBonus pays the bonus into the run's coin counter: the distance bonus (GameVars.runEarnings,
+ * worked out by GameManager.GetEarnings) plus what the Multiplier upgrade ("Earn coins quicker")
+ * adds to all the run's coins, which it multiplies by 1 + (level - 1) × coinMultiplierPerLevel,
+ * the value its tab shows. Once the score and any key have been shown, it opens the earnings
+ * panel through GameManager.AfterEndDelay. The wait follows
  * GameVars.endSequenceTimeMultiplier, so skipping the end shortens it.
  */
 using System.Collections;
@@ -50,7 +52,10 @@ public class EndScoreScript : MonoBehaviour
 
     public void AddBonus()
     {
-        int bonus = GameVars.runEarnings;
+        int coins = DestructionScript.instance.GetScore();
+        int level = InventoryManager.instance.GetGrindStat(GrindStat.Multiplier);
+        float multiplier = 1f + (level - 1f) * GameSettings.instance.coinMultiplierPerLevel;
+        int bonus = Mathf.RoundToInt((coins + GameVars.runEarnings) * multiplier) - coins;
 
         DestructionScript.instance.AddToScore(bonus, null, true);
 
