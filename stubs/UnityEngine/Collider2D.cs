@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine's Collider2D, BoxCollider2D, CircleCollider2D, PolygonCollider2D and the 3D Collider
-// (Unity engine, not rebuilt). Fixtures live in PhysicsWorld (Aether.Physics2D). Prefab field names: m_IsTrigger,
-// m_Offset, BoxCollider2D m_Size, CircleCollider2D m_Radius, PolygonCollider2D m_Paths (array of point arrays).
+// (Unity engine, not rebuilt). Fixtures live in PhysicsWorld (Aether.Physics2D). Prefab fields: isTrigger, m_Offset,
+// BoxCollider2D size, CircleCollider2D m_Radius, PolygonCollider2D m_Paths (an array of point arrays).
 using System;
 using System.Collections.Generic;
 using nkast.Aether.Physics2D.Dynamics;

@@ -103,9 +103,10 @@ namespace UnityEngine
             return d;
         }
 
+        // Aether's distance joint gives NaN at length 0: the shortest is its linear slop.
         internal override void Refresh()
         {
-            ((ADistance)joint).Length = m_Distance;
+            ((ADistance)joint).Length = Math.Max(m_Distance, nkast.Aether.Physics2D.Settings.LinearSlop);
         }
     }
 }

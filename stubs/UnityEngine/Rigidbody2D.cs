@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine's Rigidbody2D and RigidbodyType2D (Unity engine, not rebuilt). The body lives in
-// PhysicsWorld (Aether.Physics2D). Prefab field names: m_BodyType, m_Mass, m_LinearDrag, m_AngularDrag,
-// m_GravityScale, m_Material. Angular velocity is in degrees/s as in Unity (Aether works in radians).
+// PhysicsWorld (Aether.Physics2D). Prefabs may set the properties (bodyType, mass, drag, angularDrag, gravityScale,
+// sharedMaterial). Angular velocity is in degrees/s as in Unity (Aether works in radians).
 using System;
 using nkast.Aether.Physics2D.Dynamics;
 using AVec = nkast.Aether.Physics2D.Common.Vector2;
