@@ -101,17 +101,35 @@ public class CommandRunner
     }
 
     // Sends a pointer event to the first object up the hierarchy that handles it, as the EventSystem does.
-    private static bool Send<T>(GameObject go, Action<T> call)
+    private static void Send<T>(GameObject go, Action<T> call)
     {
         for (Transform t = go.transform; t != null; t = t.parent)
         {
             List<T> handlers = t.gameObject.GetComponents<Component>().OfType<T>()
                 .Where(h => !(h is Behaviour b) || b.enabled).ToList();
             if (handlers.Count == 0) continue;
-            foreach (T h in handlers) call(h);
-            return true;
+            foreach (T h in handlers)
+            {
+                try { call(h); }
+                catch (Exception e)
+                {
+                    Console.Error.WriteLine(e);
+                    Host.Errors.Add(e.ToString());
+                }
+            }
+            return;
         }
-        return false;
+    }
+
+    // An object under a switched-off canvas is not on the screen.
+    private static bool Shown(GameObject go)
+    {
+        for (Transform t = go.transform; t != null; t = t.parent)
+        {
+            Canvas canvas = t.GetComponent<Canvas>();
+            if (canvas != null && !canvas.enabled) return false;
+        }
+        return go.activeInHierarchy;
     }
 
     private void Touch(string command, string name)
@@ -154,7 +172,7 @@ public class CommandRunner
         output.WriteLine("== " + SceneManager.GetActiveScene().name + " at " + Time.time.ToString("0.00", CultureInfo.InvariantCulture) + "s");
         foreach (GameObject go in Host.Objects())
         {
-            if (!go.activeInHierarchy) continue;
+            if (!Shown(go)) continue;
             string text = null;
             foreach (Component c in go.GetComponents<Component>())
             {

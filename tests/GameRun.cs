@@ -1,5 +1,8 @@
 // Starts the game through the player's own code, on a fresh save folder, with the game's statics as at start.
 using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -19,19 +22,49 @@ public class GameRun
         this.dataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(this.dataDir);
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", this.dataDir);
-        ResetStatics(typeof(GameInit).Assembly);
+        ResetStatics();
         runner = new CommandRunner(output);
         Host.Errors.Clear();
     }
 
-    // Each test is a new process start for the game: static fields go back to their initial values.
-    private static void ResetStatics(Assembly assembly)
+    // Each test is a new process start for the game: static fields go back to their first values.
+    private static readonly List<(FieldInfo field, object value, object[] items)> firstValues = new List<(FieldInfo, object, object[])>();
+
+    [ModuleInitializer]
+    internal static void TakeFirstValues()
     {
-        foreach (Type type in assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition))
+        Assembly[] assemblies = { typeof(GameInit).Assembly, typeof(Host).Assembly };
+        foreach (Type type in assemblies.SelectMany(a => a.GetTypes()))
         {
+            string ns = type.Namespace ?? "";
+            if (type.IsGenericTypeDefinition || (ns.StartsWith("UnityEngine") && ns != "UnityEngine.Purchasing")) continue;
+            RuntimeHelpers.RunClassConstructor(type.TypeHandle);
             foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-                if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-            type.TypeInitializer?.Invoke(null, null);
+            {
+                if (f.IsLiteral) continue;
+                object value = f.GetValue(null);
+                object[] items = value is IDictionary d ? d.Cast<DictionaryEntry>().Cast<object>().ToArray()
+                    : value is IList l ? l.Cast<object>().ToArray() : null;
+                firstValues.Add((f, value, items));
+            }
+        }
+    }
+
+    private static void ResetStatics()
+    {
+        foreach (var (field, value, items) in firstValues)
+        {
+            if (value is IDictionary d && !d.IsReadOnly)
+            {
+                d.Clear();
+                foreach (DictionaryEntry e in items) d.Add(e.Key, e.Value);
+            }
+            else if (value is IList l && !l.IsFixedSize)
+            {
+                l.Clear();
+                foreach (object o in items) l.Add(o);
+            }
+            if (!field.IsInitOnly) field.SetValue(null, value);
         }
     }
 

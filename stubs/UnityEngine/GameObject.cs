@@ -88,6 +88,9 @@ namespace UnityEngine
                 if (!type.IsInstanceOfType(transformValue)) ReplaceTransform(type);
                 return transformValue;
             }
+            // UI graphics and canvases require a RectTransform: Unity swaps the Transform for one, as here.
+            if ((typeof(UI.Graphic).IsAssignableFrom(type) || type == typeof(Canvas)) && !(transformValue is RectTransform))
+                ReplaceTransform(typeof(RectTransform));
             Component c = (Component)Activator.CreateInstance(type, true);
             Attach(c);
             Host.Adopt(new List<Component> { c });

@@ -113,6 +113,8 @@ namespace UnityEngine
             Pass(1);
             CoroutinePass(false);
             Pass(2);
+            Pass(4);
+            GUI.pendingClick = null;
             CoroutinePass(true);
             DestroyPass();
             if (pendingLoad >= 0) LoadNow(pendingLoad);
@@ -145,7 +147,7 @@ namespace UnityEngine
             }
         }
 
-        // 1 Update, 2 LateUpdate, 3 FixedUpdate
+        // 1 Update, 2 LateUpdate, 3 FixedUpdate, 4 OnGUI
         static void Pass(int k)
         {
             foreach (MonoBehaviour b in Snapshot())
@@ -157,7 +159,7 @@ namespace UnityEngine
 
         // ---- behaviours and messages ----
 
-        static readonly string[] hotNames = { "Start", "Update", "LateUpdate", "FixedUpdate" };
+        static readonly string[] hotNames = { "Start", "Update", "LateUpdate", "FixedUpdate", "OnGUI" };
         static readonly Dictionary<Type, MethodInfo[]> hotTables = new Dictionary<Type, MethodInfo[]>();
         static readonly Dictionary<(Type, string, bool), MethodInfo> methodCache = new Dictionary<(Type, string, bool), MethodInfo>();
 
