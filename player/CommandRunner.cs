@@ -80,7 +80,9 @@ public class CommandRunner
 
     private GameObject Find(string name)
     {
-        GameObject found = Host.Objects().FirstOrDefault(o => o.activeInHierarchy && o.name == name);
+        GameObject found = Host.Objects().FirstOrDefault(o => o.activeInHierarchy && (o.name == name || o.name == name + "(Clone)"))
+            // Else the shown text NAME (a tab's label): the tap goes up from it to the first handler, as from a finger.
+            ?? Host.Objects().FirstOrDefault(o => o.activeInHierarchy && o.GetComponents<UnityEngine.UI.Text>().Any(t => t.enabled && t.text == name));
         if (found == null)
         {
             // Immediate-mode GUI buttons (the SDK demo scene) are pressed by their label.

@@ -49,8 +49,8 @@ public class ChestScript : MonoBehaviour, IPointerDownHandler
         amountText.enabled = false;
 
         grindableObject = Instantiate(Resources.Load<GameObject>("Prefabs/Customise/Grindable UI"));
-        grindableObject.transform.SetParent(grindableParent, false);
         grindableObject.GetComponent<GrindableUI>().Init(Series.GetCharacterById(_grindableID), true);
+        grindableObject.transform.SetParent(grindableParent, false);
     }
 
     void ClearPrize()

@@ -8,6 +8,7 @@ using System.Reflection;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
 
     [Serializable]
     public class PersistentCall
@@ -16,7 +17,8 @@ namespace UnityEngine.Events
         public string method;
         public string argument;
 
-        internal void Invoke()
+        // A call without an argument of its own takes the event's (a dynamic call), if the method accepts it.
+        internal void Invoke(object eventArg = null)
         {
             if (target == null || string.IsNullOrEmpty(method)) return;
             const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
@@ -27,7 +29,8 @@ namespace UnityEngine.Events
                 if (ps.Length == 0) { m.Invoke(target, null); return; }
                 if (ps.Length != 1) continue;
                 Type t = ps[0].ParameterType;
-                object arg = t == typeof(string) ? argument
+                object arg = argument == null && eventArg != null ? (t.IsInstanceOfType(eventArg) ? eventArg : null)
+                    : t == typeof(string) ? argument
                     : t == typeof(int) ? int.Parse(argument, CultureInfo.InvariantCulture)
                     : t == typeof(float) ? float.Parse(argument, CultureInfo.InvariantCulture)
                     : t == typeof(bool) ? bool.Parse(argument)
@@ -48,10 +51,10 @@ namespace UnityEngine.Events
         [NonSerialized] List<Delegate> calls;
         protected List<Delegate> Calls => calls ??= new List<Delegate>();
 
-        protected void InvokePersistent()
+        protected void InvokePersistent(object eventArg = null)
         {
             if (persistentCalls == null) return;
-            foreach (PersistentCall c in persistentCalls.ToArray()) c.Invoke();
+            foreach (PersistentCall c in persistentCalls.ToArray()) c.Invoke(eventArg);
         }
     }
 
@@ -64,6 +67,17 @@ namespace UnityEngine.Events
         {
             InvokePersistent();
             foreach (UnityAction a in Calls.ToArray()) a();
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0> call) { Calls.Add(call); }
+        public void Invoke(T0 arg0)
+        {
+            InvokePersistent(arg0);
+            foreach (UnityAction<T0> a in Calls.ToArray()) a(arg0);
         }
     }
 }

@@ -14,6 +14,8 @@ namespace UnityEngine
         public static List<string> Errors = new List<string>();
         public static bool QuitRequested;
         internal static event Action FixedStep;
+        // Answers from outside the loop (an ad service's result): delivered at the start of the next frame, as a native message is.
+        internal static readonly List<Action> nextFrame = new List<Action>();
 
         static readonly List<(string name, Action build)> scenes = new List<(string, Action)>();
         static int activeScene = -1, pendingLoad = -1;
@@ -95,6 +97,9 @@ namespace UnityEngine
             Time.unscaledD += ud;
             Time.timeD += dt;
             Time.unscaledDeltaTime = (float)ud;
+            Action[] answers = nextFrame.ToArray();
+            nextFrame.Clear();
+            foreach (Action answer in answers) Guard(answer);
 
             StartPass();
             fixedAcc += dt;
@@ -462,6 +467,7 @@ namespace UnityEngine
             behaviours.Clear();
             behaviourSnapshot = null;
             routines.Clear();
+            nextFrame.Clear();
             destroyQueue.Clear();
             pendingList.Clear();
             scenes.Clear();

@@ -95,18 +95,19 @@ namespace UnityEngine
         public bool autoConfigureDistance { get { return m_AutoConfigureDistance; } set { m_AutoConfigureDistance = value; } }
         public float distance { get { return m_Distance; } set { m_Distance = value; } }
 
+        // Aether's distance joint gives NaN when its anchors meet (as at length 0): a distance of 0 holds the two
+        // anchors together, which is what a revolute joint does; longer ones are at least its linear slop.
         internal override AJoint Create(Body a, Body b)
         {
             Anchors(a, b, out AVec la, out AVec lb);
             ADistance d = new ADistance(a, b, la, lb, false);
             if (m_AutoConfigureDistance) m_Distance = d.Length;
-            return d;
+            return m_Distance <= nkast.Aether.Physics2D.Settings.LinearSlop ? new ARevolute(a, b, la, lb, false) : d;
         }
 
-        // Aether's distance joint gives NaN at length 0: the shortest is its linear slop.
         internal override void Refresh()
         {
-            ((ADistance)joint).Length = Math.Max(m_Distance, nkast.Aether.Physics2D.Settings.LinearSlop);
+            if (joint is ADistance d) d.Length = Math.Max(m_Distance, nkast.Aether.Physics2D.Settings.LinearSlop);
         }
     }
 }

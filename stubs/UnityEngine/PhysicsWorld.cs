@@ -134,7 +134,12 @@ namespace UnityEngine
 
         static Rigidbody2D CarrierOf(Collider2D c)
         {
-            for (Transform t = c.transform; t != null; t = t.parent)
+            return CarrierOf(c.transform);
+        }
+
+        static Rigidbody2D CarrierOf(Transform from)
+        {
+            for (Transform t = from; t != null; t = t.parent)
             {
                 Rigidbody2D rb = t.GetComponent<Rigidbody2D>();
                 if (rb != null) return rb;
@@ -330,11 +335,21 @@ namespace UnityEngine
                 TOIVelocityIterations = ASettings.TOIVelocityIterations, TOIPositionIterations = ASettings.TOIPositionIterations,
                 AutoClearForces = true
             };
-            world.Step(dt, ref it);
+            // Aether moves a body at most MaxTranslation (2 units) and MaxRotation per step, a const (100 units/s at 0.02 s):
+            // a faster body gets the step cut into equal substeps, so the speeds a run reaches are kept.
+            int n = 1;
+            foreach (Rigidbody2D rb in bodies)
+                if (rb.body != null && rb.body.BodyType != BodyType.Static)
+                    n = Math.Max(n, (int)Math.Ceiling(Math.Max(rb.body.LinearVelocity.Length() / ASettings.MaxTranslation,
+                        Math.Abs(rb.body.AngularVelocity) / ASettings.MaxRotation) * dt / 0.75f));
+            for (int s = 0; s < Math.Min(n, 20); s++) world.Step(dt / Math.Min(n, 20), ref it);
 
             foreach (Rigidbody2D rb in bodies)
             {
                 if (rb.body == null || rb.body.BodyType == BodyType.Static) continue;
+                // A kinematic body inside another body's hierarchy is carried by it (a grabbed prize): its transform
+                // keeps following the parent, and the body is moved there at the next step.
+                if (rb.body.BodyType == BodyType.Kinematic && rb.transform.parent != null && CarrierOf(rb.transform.parent) != null) continue;
                 Transform t = rb.transform;
                 t.position = new Vector3(rb.body.Position.X, rb.body.Position.Y, t.position.z);
                 t.rotation = Quaternion.Euler(0, 0, rb.body.Rotation * Mathf.Rad2Deg);

@@ -1,6 +1,6 @@
 // Stand-in for the Yodo1 SDK's Unity types that src lacks (an ad service, not rebuilt): ads show nothing; a shown video
-// or interstitial reports at once to its registered handler that it played to the end (AdEventFinish, then
-// AdEventClose); web pages and "more games" are printed to stdout.
+// or interstitial reports to its registered handler, on the next frame as a played ad does, that it played to the end
+// (AdEventFinish, then AdEventClose); web pages and "more games" are printed to stdout.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -38,8 +38,11 @@ public class Yodo1U3dAdvert
 
     static void PlayedToEnd(Action<Yodo1U3dConstants.AdEvent> handler)
     {
-        handler?.Invoke(Yodo1U3dConstants.AdEvent.AdEventFinish);
-        handler?.Invoke(Yodo1U3dConstants.AdEvent.AdEventClose);
+        Host.nextFrame.Add(() =>
+        {
+            handler?.Invoke(Yodo1U3dConstants.AdEvent.AdEventFinish);
+            handler?.Invoke(Yodo1U3dConstants.AdEvent.AdEventClose);
+        });
     }
 }
 

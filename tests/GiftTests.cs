@@ -1,0 +1,102 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class GiftTests
+{
+    // A save past the FTUE, changed by setup, then a later start of the game up to its home screen.
+    private static GameRun Home(Action<PlayerData> setup)
+    {
+        GameRun first = new GameRun();
+        first.Do("set GameTests.noFTUE true", "wait 8", "tap StartButton", "wait 10");
+        PlayerData data = SaveData.instance.myData;
+        data.unlockedGrindables[data.selectedGrindable] = true;
+        setup(data);
+        SaveData.instance.Save();
+        GameRun run = new GameRun(first.dataDir);
+        run.Do("wait 16");
+        return run;
+    }
+
+    private static string Saved(GameRun run) => File.ReadAllText(Path.Combine(run.dataDir, "Main"));
+
+    // J24/J35: hits 10 after the FTUE: the opt-in; "remind me" sets giftTime a day ahead and saves.
+    [Fact]
+    public void FreeGiftOptInRemindMeSetsGiftTimeADayAhead()
+    {
+        GameRun run = Home(d => d.hits = 10);
+        string screen = run.Do("wait 8", "screen");
+        Assert.Contains("TomorrowTitle", screen);
+        Assert.Contains("[RemindMeButton]", screen);
+        run.Do("tap RemindMeButton", "wait 2");
+        PlayerData data = SaveData.instance.myData;
+        Assert.True(data.seenFreeGiftOptIn);
+        Assert.InRange((data.giftTime - DateTime.Now).TotalHours, 23.9, 24);
+        Assert.Contains("\"giftTime\":\"" + DateTime.Now.AddHours(24).ToString("yyyy-MM-dd"), Saved(run));
+        Assert.DoesNotContain("RemindMeButton", run.Do("screen"));
+        run.NoErrors();
+    }
+
+    // The opt-in shows only with 10 hits; "no thanks" closes it and also moves giftTime on.
+    [Fact]
+    public void OptInNeedsTenHitsAndNoThanksClosesIt()
+    {
+        GameRun run = Home(d => d.hits = 9);
+        Assert.DoesNotContain("TomorrowTitle", run.Do("wait 8", "screen"));
+        Assert.False(SaveData.instance.myData.seenFreeGiftOptIn);
+
+        run = Home(d => d.hits = 10);
+        run.Do("wait 8", "tap GiftNoThanksButton", "wait 2");
+        Assert.DoesNotContain("TomorrowTitle", run.Do("screen"));
+        Assert.True(SaveData.instance.myData.seenFreeGiftOptIn);
+        Assert.True(SaveData.instance.myData.giftTime > DateTime.Now.AddHours(23));
+        run.NoErrors();
+    }
+
+    // J24 + J25: giftTime passed: the daily gift; 75 gems on continue, the coins doubled by the ad, then a grindable.
+    [Fact]
+    public void DailyGiftGivesGemsThenDoubledCoinsThenAGrindable()
+    {
+        GameRun run = Home(d => { d.hits = 10; d.seenFreeGiftOptIn = true; d.giftTime = DateTime.Now.AddHours(-1); });
+        string screen = run.Do("wait 4", "screen");
+        Assert.Contains("Title: Daily Free Prize!", screen);
+        Assert.Contains("Amount: 75", screen);
+        Assert.True(SaveData.instance.myData.hadDailyGift);
+        run.Do("tap GiftContinueButton", "wait 8");
+        Assert.Equal(75, SaveData.instance.myData.hc);
+        int coins = int.Parse(run.Do("screen").Split('\n').First(l => l.Contains("Amount:")).Split(':')[1]);
+        run.Do("tap GiftActionButton", "wait 6");
+        Assert.Equal(2 * coins, SaveData.instance.myData.sc);
+        run.Do("wait 12");
+        Assert.Equal(2, SaveData.instance.myData.unlockedGrindables.Count(g => g.Value));
+        run.NoErrors();
+    }
+
+    // J26: with 50 gems or more, the second home screen of a session shows "Win stuff!"; "no thanks" sets gamePrompt.
+    [Fact]
+    public void WinStuffShowsOnTheSecondHomeScreenWithFiftyGems()
+    {
+        GameRun run = Home(d => d.hc = 60);
+        Assert.DoesNotContain("Win stuff!", run.Do("screen"));
+        GameManager.instance.ReloadScene();
+        string screen = run.Do("wait 10", "screen");
+        Assert.Contains("Title: Win stuff!", screen);
+        Assert.Contains("[PlayGameButton]", screen);
+        run.Do("tap GameNoThanksButton", "wait 1");
+        Assert.Equal(5, GameVars.gamePrompt);
+        Assert.DoesNotContain("Win stuff!", run.Do("screen"));
+        run.NoErrors();
+    }
+
+    // Below 50 gems there is no prompt, whatever the run count.
+    [Fact]
+    public void NoPromptBelowFiftyGems()
+    {
+        GameRun run = Home(d => d.hc = 49);
+        GameManager.instance.ReloadScene();
+        Assert.DoesNotContain("Win stuff!", run.Do("wait 10", "screen"));
+        run.NoErrors();
+    }
+}

@@ -1,0 +1,166 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// J18 to J23: the grindables screen, unlocking and sets, the poke and slider games, ad-watch unlock, secret games.
+public class GrindablesTests
+{
+    // A new save past the FTUE, at home; the given grindables unlocked; then the customise button.
+    private static GameRun OpenScreen(string[] flags, params string[] unlocked)
+    {
+        GameRun run = new GameRun();
+        run.Do("set GameTests.noFTUE true");
+        run.Do(flags);
+        run.Do("wait 8", "tap StartButton", "wait 10");
+        foreach (string id in unlocked) SaveData.instance.myData.unlockedGrindables[id] = true;
+        run.Do("tap CustomiseButton", "wait 3");
+        return run;
+    }
+
+    private static int Unlocked => SaveData.instance.myData.unlockedGrindables.Count;
+
+    [Fact]
+    public void CustomiseButtonOpensTheScreenWhosePagesTurnAndWhereATapSelects()
+    {
+        GameRun run = OpenScreen(new string[0], "objectBanana", "objectBashedBox");
+        string screen = run.Do("screen");
+        Assert.Contains("PageTitle: Your Grindable Sets 0/67", screen);
+        Assert.Contains("Title: Set 1", screen);
+        Assert.Contains("Name: Bashed Box", screen);
+        Assert.Contains("Title: Set 2", run.Do("tap NextButton", "wait 1", "screen"));
+        Assert.Contains("Title: Set 1", run.Do("tap PrevButton", "wait 1", "screen"));
+        run.Do("tap Bashed Box", "wait 1");
+        Assert.Equal("objectBashedBox", SaveData.instance.myData.selectedGrindable);
+        run.Do("tap CloseButton", "wait 2");
+        Assert.Null(GrindableScreen.instance);
+        Assert.Contains("CharacterName: Bashed Box", run.Do("screen"));
+        run.NoErrors();
+    }
+
+    [Fact]
+    public void UnlockingTheFourthOfASetSavesItAndShowsTheCompletedSetAfterTheReload()
+    {
+        // Secret 2_2 (Find Me on the first page) is the fourth of Set 57.
+        GameRun run = OpenScreen(new string[0], "objectSockGirl", "objectSpork", "objectSprout");
+        run.Do("tap FindMe", "wait 16");
+        Assert.True(SaveData.instance.myData.unlockedGrindables["objectSteakKnife"]);
+        Assert.Equal("objectSteakKnife", SaveData.instance.myData.selectedGrindable);
+        Assert.Contains("objectSteakKnife", File.ReadAllText(Path.Combine(run.dataDir, "Main")));
+        string screen = run.Do("screen");
+        Assert.Contains("SetTitle: Set 57", screen);
+        Assert.True(GameManager.instance.showingCompletedSets);
+        run.Do("tap CompletedSetButton", "wait 2");
+        Assert.False(GameManager.instance.showingCompletedSets);
+        Assert.DoesNotContain("[CompletedSetButton]", run.Do("screen"));
+        run.NoErrors();
+    }
+
+    [Fact]
+    public void PokeGameTakesFiftyGemsAndIsPlayedUntilItGivesAGrindable()
+    {
+        GameRun run = OpenScreen(new[] { "set GameTests.startHC 1000" });
+        run.Do("tap PokeGameButton", "wait 3");
+        Assert.Equal(950, InventoryManager.instance.GetCurrency(GameCurrency.HC));
+        Assert.NotNull(TouchGameScript.instance);
+        int before = Unlocked;
+        for (int i = 0; i < 80 && Unlocked == before; i++)
+        {
+            GiftModalManager gift = Host.Objects().Select(o => o.GetComponent<GiftModalManager>()).FirstOrDefault(g => g != null);
+            if (gift != null) gift.ContinueButton();
+            else if (TouchGameScript.instance != null) run.Do("tap PokeButton");
+            else
+            {
+                // The game closed: a grindable won is being unlocked, or a new go is paid for.
+                run.Do("wait 5");
+                if (Unlocked == before) run.Do("tap PokeGameButton");
+            }
+            run.Do("wait 2");
+        }
+        Assert.Equal(before + 1, Unlocked);
+        run.Do("wait 15");
+        Assert.True(SaveData.instance.myData.unlockedGrindables.ContainsKey(SaveData.instance.myData.selectedGrindable));
+        run.NoErrors();
+    }
+
+    [Fact]
+    public void SliderGameTakes250GemsAndUnlocksTheUncommonGrindableItStopsAt()
+    {
+        GameRun run = OpenScreen(new[] { "set GameTests.startHC 1000" });
+        run.Do("tap SliderGameButton", "wait 3");
+        Assert.Equal(750, InventoryManager.instance.GetCurrency(GameCurrency.HC));
+        run.Do("tap StopButton", "wait 20");
+        Assert.Equal(1, Unlocked);
+        string won = SaveData.instance.myData.unlockedGrindables.Keys.Single();
+        Assert.Equal(GrindableType.Uncommon, GrindablePages.GetTypeByCharacterID(won));
+        Assert.Equal(won, SaveData.instance.myData.selectedGrindable);
+        run.NoErrors();
+    }
+
+    [Fact]
+    public void WithoutEnoughGemsNeitherGameStarts()
+    {
+        GameRun run = OpenScreen(new string[0]);
+        string screen = run.Do("screen");
+        Assert.Contains("Price: 50", screen);
+        Assert.Contains("Price: 250", screen);
+        run.Do("tap PokeGameButton", "tap SliderGameButton", "wait 3");
+        Assert.Null(TouchGameScript.instance);
+        Assert.Null(SlideGameScript.instance);
+        Assert.Equal(0, InventoryManager.instance.GetCurrency(GameCurrency.HC));
+        run.NoErrors();
+    }
+
+    [Fact]
+    public void AdWatchButtonCountsToThreeThenUnlocksAndFreeGemsButtonGives25()
+    {
+        GameRun run = OpenScreen(new string[0]);
+        run.Do("tap FreeGemsButton");
+        Assert.Equal(25, InventoryManager.instance.GetCurrency(GameCurrency.HC));
+        Assert.Contains("Count: 1 / 3", run.Do("tap AdWatchUnlockButton", "screen"));
+        Assert.Contains("\"objectApple\":1", File.ReadAllText(Path.Combine(run.dataDir, "Main")));
+        run.Do("tap AdWatchUnlockButton", "tap AdWatchUnlockButton", "wait 12");
+        Assert.Equal(3, SaveData.instance.myData.adWatchGrindableCounts["objectApple"]);
+        Assert.True(SaveData.instance.myData.unlockedGrindables["objectApple"]);
+        run.Do("tap CustomiseButton", "wait 3");
+        Assert.DoesNotContain("[AdWatchUnlockButton]", run.Do("screen"));
+        run.NoErrors();
+    }
+
+    [Fact]
+    public void EachSecretGamePlayedToItsWinUnlocksItsSecretGrindable()
+    {
+        GameRun run = OpenScreen(new[] { "set GameTests.easySecretTargets true" });
+        Assert.Contains("Counter: 0 / 4", run.Do("screen"));
+        run.Do("tap SecretButton", "tap SecretButton", "wait 16");
+        Assert.Equal("objectCakeSlice", SaveData.instance.myData.selectedGrindable);
+        run.Do("tap CustomiseButton", "wait 3", "tap FindMe", "wait 16");
+        // The screen opens on the page of the selected grindable (Uncommon now), whose Find Me is secret 2_1.
+        Assert.Equal("objectPencil", SaveData.instance.myData.selectedGrindable);
+        // Game 3 (Heroes page): the pattern starts 0, 2; two cleared rounds win 3_1 with the easy targets.
+        run.Do("tap CustomiseButton", "wait 3", "tap NextButton", "tap NextButton", "wait 1");
+        run.Do("tap SamStartButton", "wait 4", "tap SamPad0", "wait 4", "tap SamPad0", "tap SamPad2", "wait 16");
+        Assert.Equal("objectSausage", SaveData.instance.myData.selectedGrindable);
+        Assert.Equal(1, GrindablePages.GetSecretUnlockCount(1));
+        Assert.Equal(1, GrindablePages.GetSecretUnlockCount(2));
+        Assert.Equal(1, GrindablePages.GetSecretUnlockCount(3));
+        run.NoErrors();
+    }
+
+    [Fact]
+    public void RowsShowLockedAndUnlockedGrindablesAndACompletedSet()
+    {
+        GameRun run = OpenScreen(new string[0], "objectBanana", "objectBashedBox", "objectBasketball", "objectBath", "objectApple");
+        string screen = run.Do("screen");
+        Assert.Contains("SetCount: 4/4", screen);
+        Assert.Contains("CompletedText: Completed!", screen);
+        Assert.Contains("SetCount: 0/4", screen);
+        Assert.Equal(4, Series.GetSetStat("0_3").unlocked);
+        Assert.DoesNotContain("objectBath", GrindablePages.GetLockedCharacters(GrindableType.Common));
+        Assert.Contains("objectAcorn", GrindablePages.GetLockedCharacters(GrindableType.Common));
+        Assert.DoesNotContain("objectApple", GrindablePages.GetLockedCharacters(GrindableType.Uncommon));
+        Assert.Equal(50, GameManager.instance.GetPrice(ItemValue.CommonGrindable).amount);
+        Assert.Equal(250, GameManager.instance.GetPrice(ItemValue.UncommonGrindable).amount);
+        run.NoErrors();
+    }
+}
