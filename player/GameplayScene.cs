@@ -27,6 +27,8 @@ public static partial class Scenes
         settings.batNames = Enumerable.Range(0, settings.batLevels.Count + 1).Select(i => "Bat " + i).ToList();
         settings.audiencePositions = new List<Vector3>();
         settings.floorLayerZPositions = new List<float> { 200, 400, 600 };
+        // Off in the scene: CameraScript places the camera (launcher, flight) only then, and the run's pickups lie on the launch vector's path.
+        settings.animationBasedFlight = false;
 
         SpriteManager sprites = Obj("SpriteManager", null, typeof(SpriteManager)).GetComponent<SpriteManager>();
         sprites.spriteList = Resources.LoadAll<Sprite>("Sprites/SpriteManager").ToList();
@@ -42,6 +44,7 @@ public static partial class Scenes
         Obj("BackgroundGradient", null, typeof(BackgroundGradient)).GetComponent<BackgroundGradient>().backgroundGradientPrefab
             = Resources.Load<GameObject>("Prefabs/BackgroundGradientMesh");
         Obj("BloodSplatter", null, typeof(BloodSplatter));
+        Obj("FloorBits", null, typeof(FloorBits));
 
         // Kept inactive until SceneBuilder.Init: their Start reads managers that GameInit makes first.
         List<GameObject> startAfterInit = new List<GameObject> { AimingUI(), Obj("LevelMaker", null, typeof(LevelMaker)) };

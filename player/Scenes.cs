@@ -20,6 +20,7 @@ public static partial class Scenes
         Host.AddScene("LD_SPLASH", Build(BuildLogin));
         Host.AddScene("Gameplay", Build(BuildGameplay));
         Host.AddScene("Yodo1Demo", Build(BuildYodo1Demo));
+        Host.AddScene("PNGMaker", Build(BuildPNGMaker));
     }
 
     private static Action Build(Action build)

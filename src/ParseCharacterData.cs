@@ -173,7 +173,7 @@ public class ParseCharacterData : MonoBehaviour
                     charNum = 0;
                     catNum++;
                 }
-                if (sI % 30 == 0)
+                if (cD % 30 == 0)
                     yield return new WaitForEndOfFrame();
             }
             Series.data.Add(thisSeries);

@@ -108,7 +108,7 @@ public class SettingsTests
     }
 
     [Fact]
-    public void BigGrindableSequenceClosesSettingsAndTheCharacterGrowsThreeTimes()
+    public void BigGrindableSequenceClosesSettingsAndTheRunHasAThreeTimesLargerCharacter()
     {
         GameRun run = OpenSettings();
         run.Do("tap Code1Button", "tap Code2Button", "tap Code3Button", "tap Code3Button", "tap Code2Button", "tap Code1Button");
@@ -118,6 +118,11 @@ public class SettingsTests
         Assert.Null(SettingsScreen.instance);
         Assert.Equal(3f, GameVars.characterScale, 3);
         Assert.Equal(0.5f, GameVars.voicePitch);
+
+        run.Do("tap FullScreenButton", "wait 1", "tap FullScreenButton", "wait 2");
+        Assert.Equal(GameState.InFlight, GameManager.instance.gameState);
+        CharacterScript character = Host.Objects().Select(o => o.GetComponent<CharacterScript>()).First(c => c != null);
+        Assert.Equal(3f, character.transform.localScale.x, 3);
         run.NoErrors();
     }
 
