@@ -475,6 +475,7 @@ namespace UnityEngine
             building = 0;
             fixedAcc = 0;
             Time.Reset();
+            Random.InitState(0);
             Physics2D.Reset();
             Resources.ClearCache();
             ProjectSettings.Clear();
