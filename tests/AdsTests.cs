@@ -21,23 +21,9 @@ public class AdsTests : IDisposable
     }
 
     // A save past the FTUE, changed by setup, then a later start up to the home screen (logged from its start).
-    private GameRun Home(Action<PlayerData> setup)
-    {
-        GameRun first = new GameRun();
-        first.Do("set GameTests.noFTUE true", "wait 8", "tap StartButton", "wait 10");
-        PlayerData data = SaveData.instance.myData;
-        data.unlockedGrindables[data.selectedGrindable] = true;
-        setup(data);
-        SaveData.instance.Save();
-        log.GetStringBuilder().Clear();
-        GameRun run = new GameRun(first.dataDir);
-        run.Do("wait 16");
-        return run;
-    }
+    private GameRun Home(Action<PlayerData> setup) => GameRun.Home(setup, () => log.GetStringBuilder().Clear());
 
     private int Logged(string line) => Regex.Matches(log.ToString(), Regex.Escape(line)).Count;
-
-    private static string Saved(GameRun run) => File.ReadAllText(Path.Combine(run.dataDir, "Main"));
 
     private static void RemoveAdsFromSettings(GameRun run)
     {
@@ -53,7 +39,7 @@ public class AdsTests : IDisposable
         Assert.Equal(1, Logged("PURCHASE: removeAds"));
         Assert.Equal(1, Logged("PURCHASE FAILED"));
         Assert.False(SaveData.instance.myData.noAds);
-        Assert.Contains("\"noAds\":false", Saved(run));
+        Assert.Contains("\"noAds\":false", run.Saved());
         Assert.Contains("[RemoveAdsButton]", run.Do("screen"));
         run.NoErrors();
     }
@@ -67,7 +53,7 @@ public class AdsTests : IDisposable
         RemoveAdsFromSettings(run);
         Assert.Equal(1, Logged("PURCHASE FINISHED"));
         Assert.True(SaveData.instance.myData.noAds);
-        Assert.Contains("\"noAds\":true", Saved(run));
+        Assert.Contains("\"noAds\":true", run.Saved());
         Assert.False(UIManager.instance.noAdsButton.gameObject.activeSelf);
         string screen = run.Do("wait 3", "screen");
         Assert.Contains("ThankYouText: Thank you!", screen);

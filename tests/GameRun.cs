@@ -76,6 +76,24 @@ public class GameRun
         return output.ToString().Substring(start);
     }
 
+    // The save file as the game last wrote it.
+    public string Saved() => File.ReadAllText(Path.Combine(dataDir, "Main"));
+
+    // A save past the FTUE, changed by setup, then a later start of the game up to its home screen.
+    public static GameRun Home(Action<PlayerData> setup, Action beforeSecondStart = null)
+    {
+        GameRun first = new GameRun();
+        first.Do("set GameTests.noFTUE true", "wait 8", "tap StartButton", "wait 10");
+        PlayerData data = SaveData.instance.myData;
+        data.unlockedGrindables[data.selectedGrindable] = true;
+        setup(data);
+        SaveData.instance.Save();
+        beforeSecondStart?.Invoke();
+        GameRun run = new GameRun(first.dataDir);
+        run.Do("wait 16");
+        return run;
+    }
+
     public void NoErrors()
     {
         Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));

@@ -6,27 +6,11 @@ using Xunit;
 
 public class GiftTests
 {
-    // A save past the FTUE, changed by setup, then a later start of the game up to its home screen.
-    private static GameRun Home(Action<PlayerData> setup)
-    {
-        GameRun first = new GameRun();
-        first.Do("set GameTests.noFTUE true", "wait 8", "tap StartButton", "wait 10");
-        PlayerData data = SaveData.instance.myData;
-        data.unlockedGrindables[data.selectedGrindable] = true;
-        setup(data);
-        SaveData.instance.Save();
-        GameRun run = new GameRun(first.dataDir);
-        run.Do("wait 16");
-        return run;
-    }
-
-    private static string Saved(GameRun run) => File.ReadAllText(Path.Combine(run.dataDir, "Main"));
-
     // J24/J35: hits 10 after the FTUE: the opt-in; "remind me" sets giftTime a day ahead and saves.
     [Fact]
     public void FreeGiftOptInRemindMeSetsGiftTimeADayAhead()
     {
-        GameRun run = Home(d => d.hits = 10);
+        GameRun run = GameRun.Home(d => d.hits = 10);
         string screen = run.Do("wait 8", "screen");
         Assert.Contains("TomorrowTitle", screen);
         Assert.Contains("[RemindMeButton]", screen);
@@ -34,7 +18,7 @@ public class GiftTests
         PlayerData data = SaveData.instance.myData;
         Assert.True(data.seenFreeGiftOptIn);
         Assert.InRange((data.giftTime - DateTime.Now).TotalHours, 23.9, 24);
-        Assert.Contains("\"giftTime\":\"" + DateTime.Now.AddHours(24).ToString("yyyy-MM-dd"), Saved(run));
+        Assert.Contains("\"giftTime\":\"" + DateTime.Now.AddHours(24).ToString("yyyy-MM-dd"), run.Saved());
         Assert.DoesNotContain("RemindMeButton", run.Do("screen"));
         run.NoErrors();
     }
@@ -43,11 +27,11 @@ public class GiftTests
     [Fact]
     public void OptInNeedsTenHitsAndNoThanksClosesIt()
     {
-        GameRun run = Home(d => d.hits = 9);
+        GameRun run = GameRun.Home(d => d.hits = 9);
         Assert.DoesNotContain("TomorrowTitle", run.Do("wait 8", "screen"));
         Assert.False(SaveData.instance.myData.seenFreeGiftOptIn);
 
-        run = Home(d => d.hits = 10);
+        run = GameRun.Home(d => d.hits = 10);
         run.Do("wait 8", "tap GiftNoThanksButton", "wait 2");
         Assert.DoesNotContain("TomorrowTitle", run.Do("screen"));
         Assert.True(SaveData.instance.myData.seenFreeGiftOptIn);
@@ -59,7 +43,7 @@ public class GiftTests
     [Fact]
     public void DailyGiftGivesGemsThenDoubledCoinsThenAGrindable()
     {
-        GameRun run = Home(d => { d.hits = 10; d.seenFreeGiftOptIn = true; d.giftTime = DateTime.Now.AddHours(-1); });
+        GameRun run = GameRun.Home(d => { d.hits = 10; d.seenFreeGiftOptIn = true; d.giftTime = DateTime.Now.AddHours(-1); });
         string screen = run.Do("wait 4", "screen");
         Assert.Contains("Title: Daily Free Prize!", screen);
         Assert.Contains("Amount: 75", screen);
@@ -78,7 +62,7 @@ public class GiftTests
     [Fact]
     public void WinStuffShowsOnTheSecondHomeScreenWithFiftyGems()
     {
-        GameRun run = Home(d => d.hc = 60);
+        GameRun run = GameRun.Home(d => d.hc = 60);
         Assert.DoesNotContain("Win stuff!", run.Do("screen"));
         GameManager.instance.ReloadScene();
         string screen = run.Do("wait 10", "screen");
@@ -94,7 +78,7 @@ public class GiftTests
     [Fact]
     public void NoPromptBelowFiftyGems()
     {
-        GameRun run = Home(d => d.hc = 49);
+        GameRun run = GameRun.Home(d => d.hc = 49);
         GameManager.instance.ReloadScene();
         Assert.DoesNotContain("Win stuff!", run.Do("wait 10", "screen"));
         run.NoErrors();

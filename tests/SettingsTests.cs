@@ -18,7 +18,6 @@ public class SettingsTests
 
     private static GameObject Find(string name) => Host.Objects().FirstOrDefault(o => o.activeInHierarchy && o.name == name);
 
-    private static string SavedFile(GameRun run) => File.ReadAllText(Path.Combine(run.dataDir, "Main"));
 
     [Fact]
     public void EachToggleFlipsSavesAndAppliesItsFlagAndTwoTapsRestoreIt()
@@ -27,19 +26,19 @@ public class SettingsTests
         string screen = run.Do("screen");
         foreach (string name in new[] { "[SoundToggle]", "[MusicToggle]", "[VibrationToggle]", "[LanguageDropdown]", "[ClearDataButton]", "[CloseSettingsButton]" })
             Assert.Contains(name, screen);
-        string start = SavedFile(run);
+        string start = run.Saved();
 
         run.Do("tap SoundToggle", "tap MusicToggle", "tap VibrationToggle");
         PlayerData data = SaveData.instance.myData;
         Assert.False(data.sfxEnabled || data.musicEnabled || data.vibrationEnabled);
-        Assert.Contains("\"sfxEnabled\":false", SavedFile(run));
+        Assert.Contains("\"sfxEnabled\":false", run.Saved());
         Assert.False(Find("SoundToggle").GetComponent<Toggler>().checkboxChecked.enabled);
         Assert.All(MusicManager.instance.gameObject.GetComponents<AudioSource>(), s => Assert.Equal(0f, s.volume));
         AudioSource birds = Host.Objects().SelectMany(o => o.GetComponents<AudioSource>()).First(s => s.clip != null && s.clip.name == "birds");
         Assert.False(birds.isPlaying);
 
         run.Do("tap SoundToggle", "tap MusicToggle", "tap VibrationToggle");
-        Assert.Equal(start, SavedFile(run));
+        Assert.Equal(start, run.Saved());
         Assert.True(Find("SoundToggle").GetComponent<Toggler>().checkboxChecked.enabled);
         Assert.All(MusicManager.instance.gameObject.GetComponents<AudioSource>(), s => Assert.Equal(1f, s.volume));
         Assert.True(birds.isPlaying);
@@ -63,7 +62,7 @@ public class SettingsTests
         string home = run.Do("tap CloseSettingsButton", "wait 3", "screen");
         Assert.Contains("Distance: 1.500m", home);
         Assert.Contains("HitText: TIPPEN ZUM SCHLAGEN!", home);
-        Assert.Contains("\"language\":\"German\"", SavedFile(run));
+        Assert.Contains("\"language\":\"German\"", run.Saved());
         run.NoErrors();
     }
 
@@ -103,7 +102,7 @@ public class SettingsTests
 
         SaveData.instance.myData.sc = 4321;
         run.Do("tap SaveButton");
-        Assert.Contains("\"sc\":4321", SavedFile(run));
+        Assert.Contains("\"sc\":4321", run.Saved());
         run.NoErrors();
     }
 
