@@ -1809,7 +1809,7 @@ public class CharacterScript : MonoBehaviour
             float scale = (characterScale * bounceScale);
             _transform.localScale = new Vector3(scale * GameVars.characterScale, scale * GameVars.characterScale, 1);
 
-            if (GameManager.instance.gameState == GameState.Aiming && GameManager.instance.aimingDot != null)
+            if (GameManager.instance.gameState == GameState.AwaitingPower && GameManager.instance.aimingDot != null)
             {
                 float eyeAngle = LD.AngleOf(_transform.position, GameManager.instance.aimingDot.position) - _transform.localEulerAngles.z;
 

@@ -3,7 +3,6 @@ public enum GameState
     Idle,
     Customise,
     AwaitingPower,
-    Aiming,
     InFlight,
     EndScreen,
     Reloading
