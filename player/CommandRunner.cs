@@ -80,7 +80,7 @@ public class CommandRunner
 
     private GameObject Find(string name)
     {
-        GameObject found = Host.Objects().FirstOrDefault(o => o.activeInHierarchy && (o.name == name || o.name == name + "(Clone)"))
+        GameObject found = Host.Objects().FirstOrDefault(o => Hit(o) && (o.name == name || o.name == name + "(Clone)"))
             // Else the shown text NAME (a tab's label): the tap goes up from it to the first handler, as from a finger.
             ?? Host.Objects().FirstOrDefault(o => o.activeInHierarchy && o.GetComponents<UnityEngine.UI.Text>().Any(t => t.enabled && t.text == name));
         if (found == null)
@@ -121,6 +121,13 @@ public class CommandRunner
             }
             return;
         }
+    }
+
+    // A finger hits an object unless all its graphics are switched off or let taps through, as a raycast does.
+    private static bool Hit(GameObject go)
+    {
+        UnityEngine.UI.Graphic[] graphics = go.GetComponents<UnityEngine.UI.Graphic>();
+        return Shown(go) && (graphics.Length == 0 || graphics.Any(g => g.enabled && g.raycastTarget));
     }
 
     // An object under a switched-off canvas is not on the screen.
@@ -182,7 +189,7 @@ public class CommandRunner
                 if (c is UnityEngine.UI.Text t && !string.IsNullOrEmpty(t.text)) text = t.text;
                 if (c is TMPro.TMP_Text tmp && !string.IsNullOrEmpty(tmp.text)) text = tmp.text;
             }
-            bool tappable = go.GetComponents<Component>().Any(c => (!(c is Behaviour b) || b.enabled)
+            bool tappable = Hit(go) && go.GetComponents<Component>().Any(c => (!(c is Behaviour b) || b.enabled)
                 && (c is IPointerClickHandler || c is IPointerDownHandler || c is IPointerUpHandler || c is IBeginDragHandler));
             if (text == null && !tappable) continue;
             int depth = 0;
