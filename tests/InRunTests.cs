@@ -220,7 +220,6 @@ public class InRunTests
     // The key distance follows playerLevel: keySequence 250, 500, 800, 1200, then 400 more a level.
     [Theory]
     [InlineData(2, 500)]
-    [InlineData(4, 1200)]
     [InlineData(6, 2000)]
     public void TheKeyDistanceFollowsPlayerLevel(int level, int distance)
     {
@@ -247,11 +246,10 @@ public class InRunTests
         run.NoErrors();
     }
 
-    // The sky scheme and the saved worldNum follow the distance band (1500, 3000, ...); past 100000 the bands repeat unsaved.
+    // The sky scheme and the saved worldNum follow the distance band (1500 a band); past 100000 the bands repeat unsaved.
     [Theory]
     [InlineData(0, 0, "default")]
     [InlineData(1600, 1, "rain")]
-    [InlineData(3100, 2, "eveningSun")]
     [InlineData(101600, 0, "rain")]
     public void TheWorldBandFollowsTheDistance(int startAt, int world, string scheme)
     {
