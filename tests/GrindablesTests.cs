@@ -46,7 +46,7 @@ public class GrindablesTests
         run.Do("tap FindMe", "wait 16");
         Assert.True(SaveData.instance.myData.unlockedGrindables["objectSteakKnife"]);
         Assert.Equal("objectSteakKnife", SaveData.instance.myData.selectedGrindable);
-        Assert.Contains("objectSteakKnife", File.ReadAllText(Path.Combine(run.dataDir, "Main")));
+        Assert.Contains("objectSteakKnife", run.Saved());
         string screen = run.Do("screen");
         Assert.Contains("SetTitle: Set 57", screen);
         Assert.True(GameManager.instance.showingCompletedSets);
@@ -118,7 +118,7 @@ public class GrindablesTests
         run.Do("tap FreeGemsButton");
         Assert.Equal(25, InventoryManager.instance.GetCurrency(GameCurrency.HC));
         Assert.Contains("Count: 1 / 3", run.Do("tap AdWatchUnlockButton", "screen"));
-        Assert.Contains("\"objectApple\":1", File.ReadAllText(Path.Combine(run.dataDir, "Main")));
+        Assert.Contains("\"objectApple\":1", run.Saved());
         run.Do("tap AdWatchUnlockButton", "tap AdWatchUnlockButton", "wait 12");
         Assert.Equal(3, SaveData.instance.myData.adWatchGrindableCounts["objectApple"]);
         Assert.True(SaveData.instance.myData.unlockedGrindables["objectApple"]);

@@ -32,7 +32,7 @@ public class MiniGameTests
         PlayerData data = SaveData.instance.myData;
         Assert.False(GameVars.showingChestGame);
         Assert.Equal((0, 25, sc), (data.keyCount, data.hc, data.sc));
-        string saved = File.ReadAllText(Path.Combine(run.dataDir, "Main"));
+        string saved = run.Saved();
         Assert.Contains("\"keyCount\":0", saved);
         Assert.Contains("\"hc\":25", saved);
         run.NoErrors();

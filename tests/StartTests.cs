@@ -47,7 +47,7 @@ public class StartTests
         PlayerData data = SaveData.instance.myData;
         Assert.Equal(1, data.ftueStep);
         Assert.True(data.unlockedGrindables[data.selectedGrindable]);
-        string saved = File.ReadAllText(Path.Combine(run.dataDir, "Main"));
+        string saved = run.Saved();
         Assert.Contains("\"selectedGrindable\":\"" + data.selectedGrindable + "\"", saved);
         run.NoErrors();
     }

@@ -39,7 +39,7 @@ public class UpgradeTests
         run.Do("tap UpgradeButton", "wait 1");
         Assert.Equal(2, Data.powerStat);
         Assert.Equal(5000 - price, Data.sc);
-        Assert.Contains("\"powerStat\":2", File.ReadAllText(Path.Combine(run.dataDir, "Main")));
+        Assert.Contains("\"powerStat\":2", run.Saved());
         Assert.Equal("2", Shown(run, "Level"));
         Assert.Equal(UpgradeCost.GetCost(GrindStat.Power, 2).ToString(), Shown(run, "Cost"));
         run.NoErrors();
@@ -113,7 +113,7 @@ public class UpgradeTests
         Assert.Equal(1, Data.batNumber);
         Assert.Equal(500, Data.startAt);
         Assert.Equal(4, Data.powerLevelAtBatChange);
-        Assert.Contains("\"startAt\":500", File.ReadAllText(Path.Combine(run.dataDir, "Main")));
+        Assert.Contains("\"startAt\":500", run.Saved());
         run.Do("tap CloseBatButton", "wait 6");
         string home = run.Do("screen");
         Assert.DoesNotContain("New Bat Unlocked!", home);
