@@ -29,6 +29,7 @@ public static partial class Scenes
         settings.floorLayerZPositions = new List<float> { 200, 400, 600 };
         // Off in the scene: CameraScript places the camera (launcher, flight) only then, and the run's pickups lie on the launch vector's path.
         settings.animationBasedFlight = false;
+        settings.directionJumps = true;
 
         SpriteManager sprites = Obj("SpriteManager", null, typeof(SpriteManager)).GetComponent<SpriteManager>();
         sprites.spriteList = Resources.LoadAll<Sprite>("Sprites/SpriteManager").ToList();

@@ -45,6 +45,24 @@ public class UpgradeTests
         run.NoErrors();
     }
 
+    // The FTUE's upgrade step with Power affordable: the hand points at it until Power is bought, then the FTUE ends and a run starts.
+    [Fact]
+    public void AtTheUpgradeStepTheHandShowsUntilPowerIsBought()
+    {
+        GameRun run = new GameRun();
+        run.Do("set GameTests.quickStart true", "set GameTests.ftueStep 4", "set GameTests.startSC 100", "wait 8", "tap StartButton", "wait 14");
+        TutorialHand hand = UIManager.instance.tutorialHandScript;
+        Assert.Equal(UIManager.instance.handContainer, hand.transform.parent);
+        run.Do("tap UpgradeButton", "wait 1");
+        Assert.True(hand == null);
+        Assert.Equal(2, Data.powerStat);
+        Assert.Equal(FTUE_STEP.EndOfFTUE, FTUE.GetStep());
+        Assert.Contains("\"ftueStep\":5", run.Saved());
+        run.Do("tap FullScreenButton", "wait 1");
+        Assert.Equal(GameState.InFlight, GameManager.instance.gameState);
+        run.NoErrors();
+    }
+
     [Fact]
     public void WithTooFewCoinsTheTapChangesNothing()
     {
