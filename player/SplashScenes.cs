@@ -18,7 +18,9 @@ public static partial class Scenes
         GameObject panel = Obj("Login", canvas.transform, typeof(Login));
         panel.SetActive(false);
         Login login = panel.GetComponent<Login>();
-        Field(login, "tog_CheckMark", Obj("TermsToggle", panel.transform, typeof(Toggle)).GetComponent<Toggle>());
+        Toggle terms = Obj("TermsToggle", panel.transform, typeof(Toggle)).GetComponent<Toggle>();
+        terms.onValueChanged.AddListener(login.OnToggleValueChange);
+        Field(login, "tog_CheckMark", terms);
         Field(login, "m_scaler", panel.transform);
         Button(panel.transform, "StartButton", "Start", login.StartGameButtonDelegate);
         Button(panel.transform, "TermsButton", "Terms", login.TermsLinkButtonDelegate);

@@ -27,6 +27,18 @@ public class StartTests
         run.NoErrors();
     }
 
+    // With the terms toggle switched off the start button does nothing; switched on again, it signs in.
+    [Fact]
+    public void SignInWaitsForTheTermsToggle()
+    {
+        GameRun run = new GameRun();
+        Assert.Contains("== LD_SPLASH", run.Do("wait 8", "tap TermsToggle", "tap StartButton", "wait 3", "screen"));
+        Assert.False(PlayerPrefs.HasKey("2g2_oldUser"));
+        Assert.Contains("== Gameplay", run.Do("tap TermsToggle", "tap StartButton", "wait 2", "screen"));
+        Assert.Equal(1, PlayerPrefs.GetInt("2g2_oldUser"));
+        run.NoErrors();
+    }
+
     [Fact]
     public void InitSequenceBuildsTheManagersAndTheScene()
     {

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.UI (Unity engine, not rebuilt): the UI components keep their values; nothing is drawn.
-// Button and Toggle answer a click (IPointerClickHandler) as Unity's do, while active, enabled and interactable.
+// Button and Toggle answer a click (IPointerClickHandler) as Unity's do, while active, enabled and interactable;
+// a change of a Toggle's isOn calls its onValueChanged.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -53,7 +54,22 @@ namespace UnityEngine.UI
 
     public class Toggle : Selectable, IPointerClickHandler
     {
-        public bool isOn;
+        [Serializable]
+        public class ToggleEvent : UnityEvent<bool> { }
+
+        public ToggleEvent onValueChanged = new ToggleEvent();
+        [SerializeField] bool m_IsOn;
+
+        public bool isOn
+        {
+            get => m_IsOn;
+            set
+            {
+                if (m_IsOn == value) return;
+                m_IsOn = value;
+                onValueChanged.Invoke(value);
+            }
+        }
 
         public void OnPointerClick(PointerEventData eventData)
         {
