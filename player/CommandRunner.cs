@@ -1,4 +1,4 @@
-// The player's command reader: wait, tap, down, up, drag, set, screen, quit (design.md, "The start").
+// The player's command reader: wait, tap, down, up, drag, set, show, screen, quit (design.md, "The start").
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -57,6 +57,9 @@ public class CommandRunner
             case "screen":
                 Screen();
                 break;
+            case "show":
+                Show(rest);
+                break;
             default:
                 output.WriteLine("unknown command: " + command);
                 break;
@@ -76,6 +79,19 @@ public class CommandRunner
         }
         Scenes.overrides.Add((target.Substring(0, dot), target.Substring(dot + 1), rest.Substring(space + 1)));
         if (started) Scenes.ApplyOverrides();
+    }
+
+    // Prints an inspector value of each scene object with that component, the counterpart of `set`.
+    private void Show(string target)
+    {
+        int dot = target.IndexOf('.');
+        foreach (GameObject go in Host.Objects())
+            foreach (Component c in go.GetComponents<Component>())
+            {
+                FieldInfo f = dot < 0 || c.GetType().Name != target.Substring(0, dot) ? null
+                    : c.GetType().GetField(target.Substring(dot + 1), BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+                if (f != null) output.WriteLine(target + ": " + f.GetValue(c));
+            }
     }
 
     private GameObject Find(string name)

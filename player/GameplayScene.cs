@@ -5,6 +5,13 @@ using UnityEngine;
 
 public static partial class Scenes
 {
+    // Where the unlocked grindables stand and watch: behind the tee, on the ground (the AudienceLayout tool lays them out).
+    private static readonly Vector3[] audiencePositions =
+    {
+        new Vector3(-4, 0, 6), new Vector3(-7, 0, 9), new Vector3(-10, 0, 7),
+        new Vector3(-13, 0, 11), new Vector3(-6, 0, 14), new Vector3(-11, 0, 16)
+    };
+
     private static void BuildGameplay()
     {
         Obj("GameTests", null, typeof(GameTests));
@@ -25,7 +32,7 @@ public static partial class Scenes
         settings.jumpLevels = new List<int>();
         settings.batLevels = new List<int> { 500, 1000, 2000, 3000, 4500, 6000, 8000, 10000, 13000, 16000 };
         settings.batNames = Enumerable.Range(0, settings.batLevels.Count + 1).Select(i => "Bat " + i).ToList();
-        settings.audiencePositions = new List<Vector3>();
+        settings.audiencePositions = new List<Vector3>(audiencePositions);
         settings.floorLayerZPositions = new List<float> { 200, 400, 600 };
         // Off in the scene: CameraScript places the camera (launcher, flight) only then, and the run's pickups lie on the launch vector's path.
         settings.animationBasedFlight = false;

@@ -21,6 +21,7 @@ public static partial class Scenes
         Host.AddScene("Gameplay", Build(BuildGameplay));
         Host.AddScene("Yodo1Demo", Build(BuildYodo1Demo));
         Host.AddScene("PNGMaker", Build(BuildPNGMaker));
+        Host.AddScene("AudienceLayout", Build(BuildAudienceLayout));
     }
 
     private static Action Build(Action build)

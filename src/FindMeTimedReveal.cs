@@ -1,8 +1,8 @@
 /*
  * Reveals a hidden "Find Me!" secret (a SecretGameFindMe object, kept inactive) on the earnings
  * panel once the panel has stayed open for revealTime seconds. Init hides it again each time the
- * panel opens; closing the panel stops the timer. The secret removes itself on reveal when its
- * grindable is already unlocked.
+ * panel opens; closing the panel stops the timer. Once its secret (game 2, myNum) is unlocked it
+ * is not revealed again: the panel outlives scene loads, so the secret's own Start runs only once.
  */
 using System.Collections;
 using UnityEngine;
@@ -32,8 +32,7 @@ public class FindMeTimedReveal : MonoBehaviour
     {
         yield return new WaitForSeconds(revealTime);
 
-        // Null once the secret has been found and has destroyed itself.
-        if (findMeObject != null)
+        if (findMeObject != null && !GrindablePages.IsSecretGrindableUnlocked(2, findMeObject.GetComponent<SecretGameFindMe>().myNum))
         {
             findMeObject.SetActive(true);
             LD.ScalePop(findMeObject);

@@ -17,13 +17,13 @@ public class GameRun
     public readonly CommandRunner runner;
     public readonly string dataDir;
 
-    public GameRun(string dataDir = null)
+    public GameRun(string dataDir = null, string scene = null)
     {
         this.dataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(this.dataDir);
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", this.dataDir);
         ResetStatics();
-        runner = new CommandRunner(output);
+        runner = new CommandRunner(output, scene);
         Host.Errors.Clear();
     }
 

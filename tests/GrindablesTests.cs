@@ -163,4 +163,30 @@ public class GrindablesTests
         Assert.Equal(250, GameManager.instance.GetPrice(ItemValue.UncommonGrindable).amount);
         run.NoErrors();
     }
+
+    // Each unlocked grindable but the active one stands in the home screen's audience, at one of the scene's positions.
+    [Fact]
+    public void TheUnlockedGrindablesButTheActiveOneStandInTheAudience()
+    {
+        GameRun.Home(d => { });
+        Assert.DoesNotContain(Host.Objects(), o => o.GetComponent<SimpleGrindable>() != null);
+        GameRun.Home(d =>
+        {
+            foreach (string id in Series.characterIds.Where(i => i != d.selectedGrindable).Take(2)) d.unlockedGrindables[id] = true;
+        });
+        SimpleGrindable[] audience = Host.Objects().Select(o => o.GetComponent<SimpleGrindable>()).Where(g => g != null).ToArray();
+        Assert.Equal(2, audience.Length);
+        Assert.All(audience, g => Assert.Contains(g.transform.localPosition, GameSettings.instance.audiencePositions));
+    }
+
+    // The AudienceLayout tool writes its children's positions, the scene's audience positions, into positionJSON.
+    [Fact]
+    public void TheAudienceLayoutToolSerialisesItsChildrensPositions()
+    {
+        GameRun run = new GameRun(scene: "AudienceLayout");
+        string shown = run.Do("wait 1", "show AudienceLayoutMaker.positionJSON");
+        Assert.StartsWith("AudienceLayoutMaker.positionJSON: [{\"x\":-4,\"y\":0,\"z\":6},{\"x\":-7,", shown);
+        Assert.Equal(6, shown.Split("\"x\"").Length - 1);
+        run.NoErrors();
+    }
 }

@@ -144,6 +144,20 @@ public class RunTests
         run.NoErrors();
     }
 
+    // The earnings panel's Find Me (secret 2_3) shows 5 s after the panel opens; once found, later panels keep it hidden.
+    [Fact]
+    public void TheEarningsPanelFindMeShowsUntilItIsFound()
+    {
+        GameRun run = Home(0.5f);
+        Assert.Contains("[FindMeButton]", run.Do("tap FullScreenButton", "wait 46", "screen"));
+        run.Do("tap FindMeButton", "wait 16");
+        Assert.True(GrindablePages.IsSecretGrindableUnlocked(2, 3));
+        run.Do("tap CollectButton", "wait 5", "tap FullScreenButton", "wait 46");
+        Assert.Contains("Title: You earned", run.Do("screen"));
+        Assert.DoesNotContain("FindMeButton", run.Do("screen"));
+        run.NoErrors();
+    }
+
     [Fact]
     public void AShorterRunKeepsTheHighScoreAndSetsTheLastScore()
     {

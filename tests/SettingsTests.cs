@@ -156,4 +156,33 @@ public class SettingsTests
         Assert.Equal(2, SaveData.instance.myData.unlockedGrindables.Count);
         run.NoErrors();
     }
+
+    // The settings screen's Find Me is secret 2_4: found after the other three, it makes four of four.
+    [Fact]
+    public void TheSettingsFindMeUnlocksTheLastFindMeSecret()
+    {
+        GameRun run = GameRun.Home(d =>
+        {
+            foreach (string id in new[] { "objectPencil", "objectSteakKnife", "objectNokia" }) d.unlockedGrindables[id] = true;
+        });
+        Assert.Contains("Counter: 3 / 4", run.Do("tap SettingsButton", "wait 2", "screen"));
+        run.Do("tap FindMe", "wait 16");
+        Assert.True(SaveData.instance.myData.unlockedGrindables["objectHeadphonesApple"]);
+        Assert.Equal(4, GrindablePages.GetSecretUnlockCount(2));
+        run.NoErrors();
+    }
+
+    // SettingsManager among the debug buttons: a million gems, a million coins, and a clear data that ends the program.
+    [Fact]
+    public void SettingsManagerGivesAMillionOfEachAndItsClearDataEndsTheProgram()
+    {
+        GameRun run = OpenSettings("set GameTests.allowDebug true");
+        run.Do("tap GiveHCButton", "tap GiveSCButton");
+        Assert.Equal(1000000, InventoryManager.instance.GetCurrency(GameCurrency.HC));
+        Assert.Equal(1000000, InventoryManager.instance.GetCurrency(GameCurrency.SC));
+        run.Do("tap ClearAllDataButton");
+        Assert.False(File.Exists(Path.Combine(run.dataDir, "Main")));
+        Assert.False(run.runner.Execute("wait 1"));
+        run.NoErrors();
+    }
 }
