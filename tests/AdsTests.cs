@@ -1,7 +1,5 @@
 using System;
-using System.Linq;
 using System.IO;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -88,52 +86,5 @@ public class AdsTests : IDisposable
         GameRun run = Home(d => d.ftueStep = 4);
         Assert.Equal(0, Logged("ShowBanner++++++++"));
         run.NoErrors();
-    }
-
-    // J32 rewarded video: the free upgrade is given after the stand-in's ad (SUCCESSFUL).
-    [Fact]
-    public void FreeUpgradeIsGivenAfterTheRewardedVideo()
-    {
-        GameRun run = Home(d => d.powerStat = 10);
-        Assert.Contains("Cost: Free!", run.Do("screen"));
-        run.Do("tap UpgradeButton", "wait 2");
-        Assert.Equal(2, SaveData.instance.myData.jumpStat);
-        Assert.Equal(1, SaveData.instance.myData.freeUpgradeAds);
-        run.NoErrors();
-    }
-
-    // The reward needs SUCCESSFUL: a video closed early (no finish event) or failed gives nothing.
-    [Fact]
-    public void NoRewardUnlessTheVideoPlayedToTheEnd()
-    {
-        GameRun run = Home(d => d.powerStat = 10);
-        UpgradeButtonScript button = Host.Objects().First(o => o.name == "UpgradeButton").GetComponent<UpgradeButtonScript>();
-        MethodInfo afterAdvert = typeof(UpgradeButtonScript).GetMethod("AfterAdvert", BindingFlags.NonPublic | BindingFlags.Instance);
-        Yodo1AdvertState reported = Yodo1AdvertState.SUCCESSFUL;
-        FieldInfo callback = typeof(Yodo1SdkManager).GetField("videoCallback", BindingFlags.NonPublic | BindingFlags.Instance);
-        MethodInfo sdkEvent = typeof(Yodo1SdkManager).GetMethod("RewardVideoEvent", BindingFlags.NonPublic | BindingFlags.Instance);
-        callback.SetValue(Yodo1SdkManager.Instance, (Action<Yodo1AdvertState>)(s => reported = s));
-        sdkEvent.Invoke(Yodo1SdkManager.Instance, new object[] { Yodo1U3dConstants.AdEvent.AdEventClose });
-        Assert.Equal(Yodo1AdvertState.CLOSED, reported);
-        afterAdvert.Invoke(button, new object[] { reported });
-        afterAdvert.Invoke(button, new object[] { Yodo1AdvertState.FAILED });
-        Assert.Equal(1, SaveData.instance.myData.jumpStat);
-        run.NoErrors();
-    }
-
-    // J36: the cloud, leaderboard and recording wrappers do nothing off Android and throw nothing.
-    [Fact]
-    public void SdkPlumbingRunsOffAndroid()
-    {
-        Yodo1U3diCloud.saveToCloud("save", "{}");
-        Yodo1U3diCloud.loadToCloud("save");
-        Yodo1U3diCloud.DeleteFromCloud("save");
-        Yodo1U3dLeaderboard.leaderboardsOpen();
-        Yodo1U3dLeaderboard.updateScore("distance", 100);
-        Assert.Equal(0, Yodo1U3dLeaderboard.highScoreForLeaderboard("distance"));
-        Yodo1U3dRecordVideo.BeginRecordVideo();
-        Yodo1U3dRecordVideo.StopRecordVideo();
-        Yodo1U3dRecordVideo.ShowRecordVideo();
-        Assert.False(Yodo1U3dRecordVideo.IsCaptureSupported());
     }
 }

@@ -43,11 +43,13 @@ public class StartTests
     public void InitSequenceBuildsTheManagersAndTheScene()
     {
         GameRun run = new GameRun();
+        File.WriteAllText(Path.Combine(run.dataDir, "Main"), "{\"sc\":1234}");
         run.Do("wait 8", "tap StartButton", "wait 10");
         Assert.True(GameInit.hasInit);
         Assert.True(SceneBuilder.completed);
-        Assert.NotNull(SaveData.instance);
-        Assert.NotNull(UIManager.instance);
+        Assert.Equal(1234, SaveData.instance.myData.sc);
+        Assert.Equal(268, Series.characterIds.Count);
+        Assert.Equal(12, GrindablePages.secretList.Count);
         Assert.Contains(Host.Objects(), o => o.name == "FloorPhysics");
         run.NoErrors();
     }

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -156,10 +155,8 @@ public class UpgradeTests
         GameRun run = Home("\"sc\":10,\"offlineStat\":2,\"lastPlayTime\":" + (Now - 3600));
         Assert.Equal("while away", Shown(run, "Subtitle"));
         Assert.Equal("180", Shown(run, "Earnings"));
-        TabContainer panel = Host.Objects().Select(o => o.GetComponent<TabContainer>()).First(c => c != null);
         run.Do("tap CollectButton", "wait 3");
         Assert.Equal(190, Data.sc);
-        Assert.True(panel != null);
         Assert.Null(Shown(run, "Subtitle"));
         Assert.Equal(GameState.AwaitingPower, GameManager.instance.gameState);
         run.NoErrors();
