@@ -85,13 +85,9 @@ public class CommandRunner
     private void Show(string target)
     {
         int dot = target.IndexOf('.');
-        foreach (GameObject go in Host.Objects())
-            foreach (Component c in go.GetComponents<Component>())
-            {
-                FieldInfo f = dot < 0 || c.GetType().Name != target.Substring(0, dot) ? null
-                    : c.GetType().GetField(target.Substring(dot + 1), BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
-                if (f != null) output.WriteLine(target + ": " + f.GetValue(c));
-            }
+        if (dot < 0) return;
+        foreach (var (c, f) in Scenes.Fields(target.Substring(0, dot), target.Substring(dot + 1)))
+            if (f != null) output.WriteLine(target + ": " + f.GetValue(c));
     }
 
     private GameObject Find(string name)

@@ -36,14 +36,20 @@ public static partial class Scenes
     public static void ApplyOverrides()
     {
         foreach (var (component, field, value) in overrides)
-            foreach (GameObject go in Host.Objects())
-                foreach (Component c in go.GetComponents<Component>())
-                {
-                    if (c.GetType().Name != component) continue;
-                    FieldInfo f = c.GetType().GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
-                    if (f == null) Console.WriteLine("no field " + component + "." + field);
-                    else f.SetValue(c, Convert(value, f.FieldType));
-                }
+            foreach (var (c, f) in Fields(component, field))
+            {
+                if (f == null) Console.WriteLine("no field " + component + "." + field);
+                else f.SetValue(c, Convert(value, f.FieldType));
+            }
+    }
+
+    // Each scene object's component of that type name, with its field of that name (null where it has none).
+    public static IEnumerable<(Component c, FieldInfo f)> Fields(string component, string field)
+    {
+        foreach (GameObject go in Host.Objects())
+            foreach (Component c in go.GetComponents<Component>())
+                if (c.GetType().Name == component)
+                    yield return (c, c.GetType().GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance));
     }
 
     private static object Convert(string value, Type type)
