@@ -76,6 +76,17 @@ public class InRunTests
         run.NoErrors();
     }
 
+    // In the FTUE's first runs the "tap to jump" hint flashes after the shot until the player jumps.
+    [Fact]
+    public void TheTapToJumpHintFlashesUntilTheFirstJump()
+    {
+        GameRun run = GameRun.Home(d => d.ftueStep = (int)FTUE_STEP.SecondRun);
+        string flight = run.Do("tap FullScreenButton", "wait 1", "screen", "wait 0.05", "screen", "wait 0.05", "screen");
+        Assert.Contains("JumpText: Tap to jump!", flight);
+        Assert.DoesNotContain("JumpText", run.Do("tap FullScreenButton", "wait 1", "screen"));
+        run.NoErrors();
+    }
+
     // A sideways swipe in the flight spins the character forward only when GameSettings.directionJumps is on.
     [Theory]
     [InlineData(true)]
