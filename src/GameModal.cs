@@ -58,7 +58,7 @@ public class GameModal : MonoBehaviour
             
             for (int i = 0; i < numToGrab; i++)
             {
-                allGrindables.Add(lockedCharacters[UnityEngine.Random.Range(0,lockedCharacters.Count)]);
+                allGrindables.Add(lockedCharacters.Count > 0 ? lockedCharacters[UnityEngine.Random.Range(0,lockedCharacters.Count)] : characterCategory.characters[i].id);
             }
         }        
 
