@@ -42,7 +42,7 @@ public class SlideGameScript : MonoBehaviour {
 
 		for (int i = 0; i < grindableContainers.Count; i++) {
 
-			var thisID = lockedGrindables[i];
+			var thisID = lockedGrindables[i % lockedGrindables.Count];
 
 			Rigidbody2D rb = grindableContainers[i].AddComponent<Rigidbody2D> ();
 			rb.bodyType = RigidbodyType2D.Dynamic;
