@@ -212,7 +212,7 @@ public class SecretSamGame : MonoBehaviour
 
             // Example: with currentScore 2, this loop shows sequence[0], [1] and [2], which are
             // pads 0, 2 and 1, each lit for a quarter second.
-            int thisPatternNumber = sequence[i];
+            int thisPatternNumber = sequence[i % sequence.Count];
 
             //turnOn
             buttonScripts[thisPatternNumber].myColor = ButtonColor.SecretSimonOn;
@@ -274,7 +274,7 @@ public class SecretSamGame : MonoBehaviour
     {
         // inSequence goes back to 0 at each round start, so presses are checked from the first
         // step.
-        int numToBeat = sequence[inSequence];
+        int numToBeat = sequence[inSequence % sequence.Count];
 
         if (_num == numToBeat)
         {
