@@ -888,7 +888,7 @@ public class GrabberGame : MonoBehaviour {
 
 
 
-            StartCoroutine(WinCurrencySequence(prize.currency, prize.currencyAmount));
+            Coroutine winCurrencyRoutine = StartCoroutine(WinCurrencySequence(prize.currency, prize.currencyAmount));
 
 
 
@@ -896,6 +896,7 @@ public class GrabberGame : MonoBehaviour {
 
 
 
+            yield return winCurrencyRoutine;
             StartCoroutine(ShowModal());
 
         } else if (prize.myType == PrizeType.Dud) {
