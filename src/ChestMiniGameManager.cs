@@ -332,6 +332,9 @@ public class ChestMiniGameManager : MonoBehaviour
 	IEnumerator OpenSequence ()
 	{
 		yield return new WaitForSeconds (2f);
+		if (flashTextRoutine != null) {
+			StopCoroutine (flashTextRoutine);
+		}
 		completeSetText.enabled = false;
 		completeSetText2.enabled = false;
 
