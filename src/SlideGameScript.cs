@@ -42,7 +42,7 @@ public class SlideGameScript : MonoBehaviour {
 
 		for (int i = 0; i < grindableContainers.Count; i++) {
 
-			var thisID = lockedGrindables[i % lockedGrindables.Count];
+			var thisID = lockedGrindables.Count > 0 ? lockedGrindables[i % lockedGrindables.Count] : GrindablePages.GetRandomCharacterFromType(GrindableType.Uncommon);
 
 			Rigidbody2D rb = grindableContainers[i].AddComponent<Rigidbody2D> ();
 			rb.bodyType = RigidbodyType2D.Dynamic;
