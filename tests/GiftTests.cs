@@ -72,6 +72,12 @@ public class GiftTests
         Assert.Equal(5, GameVars.gamePrompt);
         Assert.DoesNotContain("Win stuff!", run.Do("screen"));
         run.NoErrors();
+
+        // With every grindable unlocked, the modal shows its set's own.
+        run = GameRun.Home(d => { d.hc = 60; foreach (string id in Series.characterIds) d.unlockedGrindables[id] = true; });
+        GameManager.instance.ReloadScene();
+        Assert.Contains("Title: Win stuff!", run.Do("wait 10", "screen"));
+        run.NoErrors();
     }
 
     // Below 50 gems there is no prompt, whatever the run count.

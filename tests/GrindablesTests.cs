@@ -1,5 +1,7 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -95,6 +97,15 @@ public class GrindablesTests
         Assert.Equal(GrindableType.Uncommon, GrindablePages.GetTypeByCharacterID(won));
         Assert.Equal(won, SaveData.instance.myData.selectedGrindable);
         run.NoErrors();
+
+        // With one uncommon grindable left locked, every slot holds it.
+        run = new GameRun();
+        run.Do("set GameTests.noFTUE true", "set GameTests.startHC 1000", "wait 8", "tap StartButton", "wait 10");
+        string left = GrindablePages.GetLockedCharacters(GrindableType.Uncommon).Last();
+        foreach (string id in GrindablePages.GetLockedCharacters(GrindableType.Uncommon)) if (id != left) SaveData.instance.myData.unlockedGrindables[id] = true;
+        run.Do("tap CustomiseButton", "wait 3", "tap SliderGameButton", "wait 3", "tap StopButton", "wait 20");
+        Assert.True(SaveData.instance.myData.unlockedGrindables[left]);
+        run.NoErrors();
     }
 
     [Fact]
@@ -144,6 +155,25 @@ public class GrindablesTests
         Assert.Equal(1, GrindablePages.GetSecretUnlockCount(1));
         Assert.Equal(1, GrindablePages.GetSecretUnlockCount(2));
         Assert.Equal(1, GrindablePages.GetSecretUnlockCount(3));
+        run.NoErrors();
+    }
+
+    // Game 3 goes on past its fortieth round: the pattern starts over and the pads take input again.
+    [Fact]
+    public void TheMemoryGameGoesOnPastItsFortiethRound()
+    {
+        GameRun run = OpenScreen(new string[0]);
+        run.Do("tap NextButton", "tap NextButton", "wait 1", "tap SamStartButton", "wait 1");
+        for (int n = 1; n <= 4; n++) SaveData.instance.myData.unlockedGrindables[GrindablePages.GetSecretGrindableID(3, n)] = true;
+        SecretSamGame game = Host.Objects().Select(o => o.GetComponent<SecretSamGame>()).First(g => g != null);
+        var sequence = (List<int>)typeof(SecretSamGame).GetField("sequence", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game);
+        for (int round = 0; round <= 40; round++)
+        {
+            run.Do("wait " + (2.5 + 0.5 * (round + 1)));
+            for (int i = 0; i <= round; i++) run.Do("tap SamPad" + sequence[i % sequence.Count]);
+        }
+        run.Do("wait 24");
+        Assert.True(game.buttonScripts.All(b => b.enabled));
         run.NoErrors();
     }
 

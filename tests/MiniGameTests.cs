@@ -112,6 +112,15 @@ public class MiniGameTests
         Assert.Contains("[WatchAdForGemsButton]", run.Do("screen"));
         run.Do("tap WatchAdForGemsButton", "wait 1");
         Assert.Equal((60, 1), (SaveData.instance.myData.hc, SaveData.instance.myData.freeGrabberAds));
+
+        // A coin prize won on the next go, the modal shown once already: it is paid in full before the grabber closes.
+        int sc = SaveData.instance.myData.sc;
+        run.Do("down GrabberTouch", "up GrabberTouch", "wait 5.5", "down GrabberTouch", "up GrabberTouch", "wait 5");
+        GamePrize second = GrabberGame.instance.handRB.GetComponentsInChildren<GamePrizeObject>().Single().prize;
+        run.Do("wait 15");
+        Assert.Equal(PrizeType.SC, second.myType);
+        Assert.Equal(sc + second.currencyAmount, SaveData.instance.myData.sc);
+        Assert.Null(GrabberGame.instance);
         run.NoErrors();
     }
 }
