@@ -292,7 +292,6 @@ public class AimingUI : MonoBehaviour
             if ( SaveData.instance.myData.withPerfectBuff && _power > 0.8 )
             {
                 _power = 1f;
-                SaveData.instance.myData.withPerfectBuff = false;
             }
             aimingPower = _power;
         
@@ -329,6 +328,7 @@ public class AimingUI : MonoBehaviour
         else if ( GameVars.aimingPower <= 1.02f )
         {
             GameVars.activeShot = ShotType.Perfect;
+            SaveData.instance.myData.withPerfectBuff = false;
         }
         else 
         {

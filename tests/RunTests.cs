@@ -40,17 +40,21 @@ public class RunTests
         run.NoErrors();
     }
 
+    // The perfect buff (a Power upgrade's) makes a tap above 0.8 perfect, and is spent by that shot.
     [Theory]
-    [InlineData(0.5f, ShotType.Normal, "HIT!")]
-    [InlineData(1.0f, ShotType.Perfect, "GREAT!")]
-    [InlineData(1.04f, ShotType.Scuff, "SCUFF!")]
-    public void ShotTypeFollowsThePowerAtTheTap(float power, ShotType shot, string text)
+    [InlineData(0.5f, false, ShotType.Normal, "HIT!")]
+    [InlineData(1.0f, false, ShotType.Perfect, "GREAT!")]
+    [InlineData(1.04f, false, ShotType.Scuff, "SCUFF!")]
+    [InlineData(0.9f, true, ShotType.Perfect, "GREAT!")]
+    public void ShotTypeFollowsThePowerAtTheTap(float power, bool buff, ShotType shot, string text)
     {
         GameRun run = Home(power);
-        run.Do("tap FullScreenButton");
+        SaveData.instance.myData.withPerfectBuff = buff;
+        run.Do("wait 1", "tap FullScreenButton");
         AimingUI aiming = Find<AimingUI>();
         Assert.Equal(shot, GameVars.activeShot);
         Assert.Equal(text, shot == ShotType.Scuff ? aiming.scuffText.text : aiming.hitText.text);
+        Assert.False(SaveData.instance.myData.withPerfectBuff);
         run.Do("wait 3");
         run.NoErrors();
     }
