@@ -112,14 +112,14 @@ public class FloorScript : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// t of 0 gives the current scheme's groundTop colour and 1 the next scheme's; only that blend
-	/// is assigned to the sprite.
+	/// t of 0 gives the current scheme's groundBottom colour and 1 the next scheme's; only that blend
+	/// is assigned to the sprite, which Init coloured groundBottom.
 	/// </summary>
 	private void ChangeColor(float t) {
 		Color col = Color.Lerp (currentColor2, nextColor2, t);
 		Color col1 = Color.Lerp (currentColor1, nextColor1, t);
 
-		spriteRenderer.color = col;
+		spriteRenderer.color = col1;
 	}
 
 	/// <summary>

@@ -258,6 +258,7 @@ public class InRunTests
     }
 
     // The sky scheme and the saved worldNum follow the distance band (1500 a band); past 100000 the bands repeat unsaved.
+    // The floor keeps the scheme's groundBottom colour through the scheme's colour change.
     [Theory]
     [InlineData(0, 0, "default")]
     [InlineData(1600, 1, "rain")]
@@ -268,6 +269,8 @@ public class InRunTests
         run.Do("wait 2");
         Assert.Equal(world, SaveData.instance.myData.worldNum);
         Assert.Equal(ColorSystem.Instance.GetHex(scheme, "skyTop"), ColorSystem.Instance.GetHex("skyTop"));
+        Color floor = Host.Objects().First(o => o.name == "Floor1").GetComponent<SpriteRenderer>().color;
+        Assert.True(floor == ColorSystem.Instance.Get(scheme, "groundBottom"), floor.ToString());
         run.NoErrors();
     }
 }
