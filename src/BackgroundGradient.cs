@@ -148,6 +148,7 @@ public class BackgroundGradient : MonoBehaviour
         nextScheme = colorList[0].key;
 
         StartCoroutine(ColorDistanceChecker());
+        hasInit = true;
     }
 
     public void DrawSky(string _key)

@@ -72,6 +72,10 @@ public class RunTests
         Assert.True(early > 0 && character.transform.position.y > 5, "in the air at " + character.transform.position);
         int shown = int.Parse(DistanceBarScript.instance.currentDistance.text.TrimEnd('m'));
         Assert.InRange(shown, (int)early - 2, (int)early);
+        // The sky follows the camera's height, ten to one, down to its last layer.
+        Vector3 sky = BackgroundGradient.instance.transform.localPosition;
+        Assert.Equal(new Vector3(0, Mathf.Clamp(-Camera.main.transform.localPosition.y * 10, -3000, 0), 1000), sky);
+        Assert.True(sky.y < 0, sky.ToString());
 
         // The launch makes the character a trigger; FloorPhysics makes it solid again on landing.
         Assert.True(character.GetComponent<PolygonCollider2D>().isTrigger);
