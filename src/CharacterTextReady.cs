@@ -32,14 +32,14 @@ public class CharacterTextReady : MonoBehaviour {
 
     void ShowSlider()
     {
-        float startPos = pos.z;
+        float startPos = -6.2f;
         float endPos = -40;
         LD.ValueTo(ChangePos, iTween.Hash("time", .15f, "from", startPos, "to", endPos, "onupdate", "ChangePos", "easetype", iTween.EaseType.easeInExpo));
     }
 
     void CloseSlider()
     {
-        float startPos = pos.z;
+        float startPos = -6.2f;
         float endPos = -40;
         LD.ValueTo(ChangePos, iTween.Hash("time", .15f, "from", endPos, "to", startPos, "onupdate", "ChangePos", "easetype", iTween.EaseType.easeInExpo));
     }

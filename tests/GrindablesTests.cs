@@ -209,6 +209,22 @@ public class GrindablesTests
         Assert.All(audience, g => Assert.Contains(g.transform.localPosition, GameSettings.instance.audiencePositions));
     }
 
+    // The home screen's grindable label slides off from where it rests when the slide-down panel opens on a grindable.
+    [Fact]
+    public void TheHomeLabelSlidesOffFromItsPlaceWhenTheSliderOpens()
+    {
+        GameRun run = new GameRun();
+        run.Do("set GameTests.noFTUE true", "wait 8", "tap StartButton", "wait 10");
+        Transform label = Host.Objects().First(o => o.GetComponent<CharacterTextReady>() != null).transform;
+        float rest = label.position.x;
+        TopSliderContainer.instance.GoToCharacter(GameVars.activeCharacter);
+        run.Do("wait 0.05");
+        Assert.InRange(label.position.x, -40f, rest);
+        run.Do("wait 0.2");
+        Assert.Equal(-40f, label.position.x);
+        run.NoErrors();
+    }
+
     // The AudienceLayout tool writes its children's positions, the scene's audience positions, into positionJSON.
     [Fact]
     public void TheAudienceLayoutToolSerialisesItsChildrensPositions()
