@@ -1111,6 +1111,7 @@ public class UIManager : MonoBehaviour {
 			blackout.enabled = true;
 		}
 		if (_instant) {
+			blackout.enabled = _show;
 			ChangeBlackoutColor (_show ? 1 : 0);
 		} else {
 			blackout.raycastTarget = _show;
