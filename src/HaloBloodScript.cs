@@ -45,7 +45,7 @@ public class HaloBloodScript : MonoBehaviour
 		float num2 = 0.75f * num;
 		float a = Mathf.Clamp(0.5f * num - 0.5f, 0f, 1f);
 		Color color = blood1Color;
-		Color color2 = blood1Color;
+		Color color2 = blood2Color;
 		Color color3 = blood1Color;
 		color.a = num2;
 		color2.a = num2;
