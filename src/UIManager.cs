@@ -36,6 +36,7 @@ public class UIManager : MonoBehaviour {
 	public GameObject ffIcon;
 	public Text grindableName;
 	private Coroutine flashTextRoutine;
+	private Coroutine hideBottomPanelRoutine;
 	private float bottomHeightLandscape = 180;
 	private float bottomHeightPortrait = 350;
 	public Coroutine pulseExplodeButtonRoutine;
@@ -192,6 +193,7 @@ public class UIManager : MonoBehaviour {
 
 		} else {
 			Destroy (gameObject);
+			return;
 		}
 
 		if (!FTUE.HadFirstCharacter ()) {
@@ -537,9 +539,12 @@ public class UIManager : MonoBehaviour {
 		}
 
 		if (_cond) {
+			if (hideBottomPanelRoutine != null) {
+				StopCoroutine (hideBottomPanelRoutine);
+			}
 			EnableBottomPanel (true);
 		} else {
-			StartCoroutine(HideBottomPanelAfterDelay());
+			hideBottomPanelRoutine = StartCoroutine(HideBottomPanelAfterDelay());
 		}
 	}
 
