@@ -192,16 +192,18 @@ public class AimingUI : MonoBehaviour
                 break;
         }
 
+        if ( tapToHitCoroutine != null )
+        {
+            StopCoroutine(tapToHitCoroutine);
+        }
+
         if ( GameVars.activeShot == ShotType.Scuff )
         {
+            hitText.enabled = false;
             StartCoroutine(FlashScuffText());
         }
         else 
         {
-            if ( tapToHitCoroutine != null )
-            {
-                StopCoroutine(tapToHitCoroutine);
-            }
             hitText.enabled = true;
             StartCoroutine(FlashText());
         }

@@ -329,4 +329,9 @@ public class CameraScript : MonoBehaviour
         }
         shakePos = Vector2.zero;
     }
+
+    void OnDestroy()
+    {
+        EventManager.StopListening("CheckCheats", CheckCheats);
+    }
 }

@@ -47,6 +47,7 @@ public class CanScript : MonoBehaviour
         yield return new WaitForSeconds(time);
 
         Explode();
+        exploding = false;
     }
 
     void ChangeScale(float _scale)

@@ -1182,7 +1182,7 @@ public class CharacterScript : MonoBehaviour
             }
         }
 
-        if (highScore > 0 && (GameVars.distance > highScore) & !showingCrown)
+        if (highScore > 0 && (GameVars.distance > highScore) & !showingCrown && zoomFocusPickupRoutine == null)
         {
             showingCrown = true;
             zoomFocusPickupRoutine = StartCoroutine(ZoomFocusPickup("crown"));

@@ -132,4 +132,9 @@ public class DecorationManager : MonoBehaviour
 		}
 	}
 
+	private void OnDestroy()
+	{
+		EventManager.StopListening("DoColorLerper", DoColorLerper);
+	}
+
 }

@@ -49,7 +49,8 @@ public class InGameObject
 			currency = currency,
 			amount = amount,
 			pos = pos,
-			scale = scale
+			scale = scale,
+			isSpecial = isSpecial
 		};
 	}
 }
