@@ -592,7 +592,7 @@ public class GameManager : MonoBehaviour {
 
 			//Random grindable
 			List<string> grindableID = GrindablePages.GetGrindableIDsForPrizes(1);
-			string resID =  (grindableID.Count == 1) ?  grindableID[0] : "null";
+			string resID =  (grindableID.Count == 1) ?  grindableID[0] : null;
 
 			if(resID != null){
 				gifts.Add(new Gift(resID,true));

@@ -350,7 +350,7 @@ public class GiftModalManager : MonoBehaviour
         else
         {
             AnalyticsManager.instance.LogAdvertComplete("Doubled daily gift " + myGift.currency.ToString());
-            StartCoroutine(WinCurrencySequence(myGift.currency, myGift.currencyAmount * 2));
+            GiftManager.instance.StartCoroutine(WinCurrencySequence(myGift.currency, myGift.currencyAmount * 2));
             AudioManager.instance.Play("cash");
             if(!myGift.isDaily) CloseModalAfterDelay();
         }
@@ -360,7 +360,7 @@ public class GiftModalManager : MonoBehaviour
     {
         if (myGift.giftType == GiftType.Currency)
         {
-            StartCoroutine(WinCurrencySequence(myGift.currency, myGift.currencyAmount));
+            GiftManager.instance.StartCoroutine(WinCurrencySequence(myGift.currency, myGift.currencyAmount));
             AudioManager.instance.Play("cash");
         }
         bottomBit.SetActive(false);

@@ -58,6 +58,24 @@ public class GiftTests
         run.NoErrors();
     }
 
+    // With every grindable unlocked the daily gift is gems and coins alone, and the coins, given last, are paid in full.
+    [Fact]
+    public void DailyGiftWithEveryGrindableUnlockedPaysAllItsCoinsAndNoGrindable()
+    {
+        GameRun run = GameRun.Home(d =>
+        {
+            d.hits = 10; d.seenFreeGiftOptIn = true; d.giftTime = DateTime.Now.AddHours(-1);
+            foreach (string id in Series.characterIds) d.unlockedGrindables[id] = true;
+        });
+        run.Do("wait 4", "tap GiftContinueButton", "wait 8");
+        int coins = int.Parse(run.Do("screen").Split('\n').First(l => l.Contains("Amount:")).Split(':')[1]);
+        run.Do("tap GiftActionButton", "wait 12");
+        Assert.Equal(2 * coins, SaveData.instance.myData.sc);
+        Assert.False(GiftManager.instance.IsGivingGifts());
+        Assert.DoesNotContain("null", SaveData.instance.myData.unlockedGrindables.Keys);
+        run.NoErrors();
+    }
+
     // J26: with 50 gems or more, the second home screen of a session shows "Win stuff!"; "no thanks" sets gamePrompt.
     [Fact]
     public void WinStuffShowsOnTheSecondHomeScreenWithFiftyGems()
