@@ -336,6 +336,7 @@ public class GiftModalManager : MonoBehaviour
                 InventoryManager.instance.UnlockGrindable(myGift.grindableID);
                 InventoryManager.instance.SelectGrindable(myGift.grindableID);
                 AnalyticsManager.instance.UnlockItem(myGift.grindableID, "Grindable", UnlockLocation.GIFT);
+                CloseModalAfterDelay();
             }
             bottomBit.SetActive(false);
         }

@@ -76,6 +76,23 @@ public class GiftTests
         run.NoErrors();
     }
 
+    // A grindable gift that is not daily: its button unlocks and selects it, closes the modal and the next gift shows.
+    [Fact]
+    public void GrindableGiftButtonUnlocksItThenTheNextGiftShows()
+    {
+        GameRun run = GameRun.Home(d => { });
+        GiftManager.instance.AddGift(new Gift("objectApple"));
+        GiftManager.instance.AddGift(new Gift(GameCurrency.HC, 5));
+        GiftManager.instance.GiveGifts();
+        run.Do("wait 6", "tap GiftActionButton", "wait 3");
+        Assert.Equal("objectApple", SaveData.instance.myData.selectedGrindable);
+        Assert.Contains("Amount: 5", run.Do("wait 4", "screen"));
+        run.Do("tap GiftContinueButton", "wait 3");
+        Assert.Equal(5, SaveData.instance.myData.hc);
+        Assert.False(GiftManager.instance.IsGivingGifts());
+        run.NoErrors();
+    }
+
     // J26: with 50 gems or more, the second home screen of a session shows "Win stuff!"; "no thanks" sets gamePrompt.
     [Fact]
     public void WinStuffShowsOnTheSecondHomeScreenWithFiftyGems()
