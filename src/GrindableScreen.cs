@@ -199,7 +199,7 @@ public class GrindableScreen : MonoBehaviour
         noAdsButton.gameObject.SetActive(false);
     }
 
-    void SetUpGame(bool _cond)
+    public void SetUpGame(bool _cond)
     {
         prevButton.SetActive(!_cond);
         nextButton.SetActive(!_cond);   
@@ -614,6 +614,7 @@ public class GrindableScreen : MonoBehaviour
     {
         flash.enabled = true;
         contentContainer.gameObject.SetActive(true);
+        SetUpGame(false);
 
         StartCoroutine(UnlockFromGameSequence(_id));
     }

@@ -291,6 +291,7 @@ public class TouchGameScript : MonoBehaviour
             TransitionManager.instance.DoTransitionIn();
             yield return new WaitForSeconds(1f);
             GrindableScreen.instance.contentContainer.gameObject.SetActive(true);
+            GrindableScreen.instance.SetUpGame(false);
             GameManager.instance.GivePrize(_prize);
             yield return new WaitForSeconds(0.2f);
             TransitionManager.instance.DoTransitionOut();

@@ -80,7 +80,8 @@ public class GrindablesTests
             run.Do("wait 2");
         }
         Assert.Equal(before + 1, Unlocked);
-        run.Do("wait 15");
+        Assert.Contains("[NextButton]", run.Do("screen"));
+        run.Do("wait 10");
         Assert.True(SaveData.instance.myData.unlockedGrindables.ContainsKey(SaveData.instance.myData.selectedGrindable));
         run.NoErrors();
     }
@@ -91,7 +92,8 @@ public class GrindablesTests
         GameRun run = OpenScreen(new[] { "set GameTests.startHC 1000" });
         run.Do("tap SliderGameButton", "wait 3");
         Assert.Equal(750, InventoryManager.instance.GetCurrency(GameCurrency.HC));
-        run.Do("tap StopButton", "wait 20");
+        Assert.Contains("[PrevButton]", run.Do("tap StopButton", "wait 10", "screen"));
+        run.Do("wait 10");
         Assert.Equal(1, Unlocked);
         string won = SaveData.instance.myData.unlockedGrindables.Keys.Single();
         Assert.Equal(GrindableType.Uncommon, GrindablePages.GetTypeByCharacterID(won));
