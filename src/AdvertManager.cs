@@ -62,7 +62,7 @@ public class AdvertManager : MonoBehaviour {
         }
     }
     void Start () {
-        if (instance == null) {
+        if (instance == this) {
             Debug.LogWarning ("MoMo AdvertManager Start 0001");
             instance = this;
             DontDestroyOnLoad (gameObject);
@@ -146,7 +146,7 @@ public class AdvertManager : MonoBehaviour {
 
             Yodo1SdkManager.Instance.ShowAdInterstitial (Yodo1SDKAdCallBack);
 
-            GameVars.interstialShowing = false;
+            GameVars.interstialShowing = true;
         }
     }
 
