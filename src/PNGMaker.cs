@@ -66,6 +66,7 @@ public class PNGMaker : MonoBehaviour
             DoScreenShot(charData.id);
             yield return new WaitForEndOfFrame();
             grindableUI.ShutEyes();
+            yield return new WaitForEndOfFrame();
             DoScreenShot(charData.id + "_blink");
 
             yield return new WaitForEndOfFrame();
