@@ -36,6 +36,7 @@ public class CustomiseGrindable : MonoBehaviour, IPointerDownHandler, IPointerUp
 	CharacterData myData;
 
 	float grindableY;
+	GameObject shiney;
 
 	// Set up the necessary references, and determine whether it's locked, and pick the appropriate appearance
 	public void Init(CharacterData _data, bool unlocked)
@@ -74,7 +75,7 @@ public class CustomiseGrindable : MonoBehaviour, IPointerDownHandler, IPointerUp
 
 		if (myData.secretGameNumber != -1)
 		{
-			GameObject shiney = Instantiate(shineyPrefab);
+			if (shiney == null) shiney = Instantiate(shineyPrefab);
 			shiney.transform.SetParent(transform);
 			shiney.transform.SetAsFirstSibling();
 			RectTransform tmpRT = shiney.GetComponent<RectTransform>();

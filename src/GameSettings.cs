@@ -76,6 +76,7 @@ public class GameSettings : MonoBehaviour {
 			DontDestroyOnLoad(gameObject);
 		} else {
 			Destroy(gameObject);
+			return;
 		}
 
 		UpdateAdvert();

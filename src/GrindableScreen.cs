@@ -394,7 +394,7 @@ public class GrindableScreen : MonoBehaviour
         ChangeCircleScale(3f);
         LD.ValueTo(ChangeCircleScale, iTween.Hash("time", 0.2f, "from", 3f, "to", 1, "onupdate", "ChangeCircleScale", "easetype", iTween.EaseType.easeOutQuad));
 
-        StartCoroutine(PulseCircle());
+        if (pulseCircleRoutine == null) pulseCircleRoutine = StartCoroutine(PulseCircle());
 
         ChangeCircleContainerScale(1f);
         circleContainer.gameObject.SetActive(true);
@@ -418,6 +418,7 @@ public class GrindableScreen : MonoBehaviour
     }
 
     Coroutine hideCirclesRoutine;
+    Coroutine pulseCircleRoutine;
 
     IEnumerator HideCircles()
     {

@@ -236,6 +236,7 @@ public class GrindableUI : MonoBehaviour
 			}
 			else if (altMouth)
 			{
+				altMouth = false;
 				mouthImage.sprite = mouthSprite;
 			}
 			else if (UnityEngine.Random.Range(0, 3) == 1)

@@ -29,7 +29,7 @@ public class NewBatModal : MonoBehaviour
             }
         }
 
-        string imgName = (SaveData.instance.myData.batNumber + 1).ToString("00") + "Sprite";
+        string imgName = batLevel.ToString("00") + "Sprite";
 
         batImage.sprite = SpriteManager.instance.GetSprite(imgName);
 

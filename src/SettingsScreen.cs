@@ -64,7 +64,8 @@ public class SettingsScreen : MonoBehaviour
     public void MailSupport()
     {
         // The body holds the save data as JSON followed by the unlocked-character list in
-        // brackets. Each part is URL-escaped so it can sit inside the mailto link.
+        // brackets. Each part is URL-escaped so it can sit inside the mailto link; the escaper's
+        // '+' for a space becomes %20, since a mail client keeps '+' as it is.
         string _data = JsonUtility.ToJson(SaveData.instance.myData);
         string _email = "support@helpdesk.example";
         string _subject = UnityWebRequest.EscapeURL("2G2F Support");
@@ -73,7 +74,7 @@ public class SettingsScreen : MonoBehaviour
         string _unlocked = InventoryManager.instance.GetUnlockedCharactersString();
         _body = _body + "[" + UnityWebRequest.EscapeURL(_unlocked) + "]";
 
-        Application.OpenURL("mailto:" + _email + "?subject=" + _subject + "&body=" + _body);
+        Application.OpenURL(("mailto:" + _email + "?subject=" + _subject + "&body=" + _body).Replace("+", "%20"));
     }
 
     public void VideoAd()

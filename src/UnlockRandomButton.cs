@@ -70,6 +70,7 @@ public class UnlockRandomButton : MonoBehaviour {
 
 	 Coroutine pulseRoutine;
 	 IEnumerator PulseButtonSequence () {
+		yield return null;
 		while (canAfford) {
 			LD.ScalePop(myButton.gameObject);
 			
