@@ -14,7 +14,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
-using iTween = NewtonedTween.iTween;
 
 public class FloorObjectManager : MonoBehaviour {
 	public List<GameObject> floorMarkPrefabs;

@@ -8,7 +8,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
-using iTween = NewtonedTween.iTween;
 
 public class FloorScript : MonoBehaviour {
 	float myZ = 200;

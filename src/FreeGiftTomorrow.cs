@@ -10,7 +10,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using UnityEngine;
-using iTween = NewtonedTween.iTween;
 using TMPro;
 using System;
 

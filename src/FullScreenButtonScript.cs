@@ -7,7 +7,6 @@
  */
 using UnityEngine;
 using UnityEngine.EventSystems;
-using iTween = NewtonedTween.iTween;
 
 public class FullScreenButtonScript : MonoBehaviour,
 IPointerDownHandler, IPointerUpHandler, IBeginDragHandler, IDragHandler, IEndDragHandler {
