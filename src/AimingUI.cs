@@ -208,7 +208,7 @@ public class AimingUI : MonoBehaviour
             StartCoroutine(FlashText());
         }
 
-        GameObject particle = (GameObject)Instantiate(Resources.Load<GameObject>("Particles/" + particleName));
+        GameObject particle = Instantiate(Resources.Load<GameObject>("Particles/" + particleName));
         particle.transform.SetParent(dot, false);
         particle.transform.localPosition = Vector3.zero;
     }

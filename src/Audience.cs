@@ -33,7 +33,7 @@ public class Audience : MonoBehaviour
 			}
 			if ( i < possiblePositions.Count )
 			{
-				GameObject gObj = Instantiate(simpleGrindable) as GameObject;
+				GameObject gObj = Instantiate(simpleGrindable);
 
 				gObj.transform.localPosition = possiblePositions[i];
 				gObj.GetComponent<SimpleGrindable>().Init(characterID);

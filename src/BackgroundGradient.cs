@@ -189,7 +189,7 @@ public class BackgroundGradient : MonoBehaviour
             gradientMesh.Init();
             gradientMeshList.Add(gradientMesh);
 
-            var meshRenderer = (MeshRenderer)gradientObject.GetComponent<MeshRenderer>();
+            var meshRenderer = gradientObject.GetComponent<MeshRenderer>();
             meshRenderer.sortingLayerID = SortingLayer.NameToID("Sky");
         }
 

@@ -187,26 +187,26 @@ public class CharacterScript : MonoBehaviour
 
         CameraScript.instance.targetCharacter = this;
 
-        EventManager.StartListening("Swing", new UnityAction(Swing));
-        EventManager.StartListening("Launch", new UnityAction(Launch));
-        EventManager.StartListening("ExplodeCharacter", new UnityAction(ExplodeCharacter));
-        EventManager.StartListening("ActionButton", new UnityAction(ActionButton));
-        EventManager.StartListening("ActionButtonUp", new UnityAction(ActionButtonUp));
-        EventManager.StartListening("GameStateChanged", new UnityAction(GameStateChanged));
-        EventManager.StartListening("GetKey", new UnityAction(GetKey));
-        EventManager.StartListening("Band", new UnityAction(Band));
-        EventManager.StartListening("AutoFF", new UnityAction(AutoFF));
-        EventManager.StartListening("AutoFFOff", new UnityAction(AutoFFOff));
-        EventManager.StartListening("CharacterJump", new UnityAction(Jump));
-        EventManager.StartListening("HitObject", new UnityAction(DoFirstCollision));
-        EventManager.StartListening("CharacterJumpUp", new UnityAction(CharacterJumpUp));
-        EventManager.StartListening("CharacterJumpRight", new UnityAction(CharacterJumpRight));
-        EventManager.StartListening("CharacterJumpLeft", new UnityAction(CharacterJumpLeft));
-        EventManager.StartListening("CharacterJumpDown", new UnityAction(CharacterJumpDown));
-        EventManager.StartListening("BatReached", new UnityAction(BatReached));
-        EventManager.StartListening("CheckCheats", new UnityAction(CheckCheats));
+        EventManager.StartListening("Swing", Swing);
+        EventManager.StartListening("Launch", Launch);
+        EventManager.StartListening("ExplodeCharacter", ExplodeCharacter);
+        EventManager.StartListening("ActionButton", ActionButton);
+        EventManager.StartListening("ActionButtonUp", ActionButtonUp);
+        EventManager.StartListening("GameStateChanged", GameStateChanged);
+        EventManager.StartListening("GetKey", GetKey);
+        EventManager.StartListening("Band", Band);
+        EventManager.StartListening("AutoFF", AutoFF);
+        EventManager.StartListening("AutoFFOff", AutoFFOff);
+        EventManager.StartListening("CharacterJump", Jump);
+        EventManager.StartListening("HitObject", DoFirstCollision);
+        EventManager.StartListening("CharacterJumpUp", CharacterJumpUp);
+        EventManager.StartListening("CharacterJumpRight", CharacterJumpRight);
+        EventManager.StartListening("CharacterJumpLeft", CharacterJumpLeft);
+        EventManager.StartListening("CharacterJumpDown", CharacterJumpDown);
+        EventManager.StartListening("BatReached", BatReached);
+        EventManager.StartListening("CheckCheats", CheckCheats);
 
-        EventManager.StartListening("RefreshStartingDistance", new UnityAction(RefreshStartingDistance));
+        EventManager.StartListening("RefreshStartingDistance", RefreshStartingDistance);
 
         StartCoroutine(SetBloodColor());
 
@@ -215,7 +215,7 @@ public class CharacterScript : MonoBehaviour
         leftEyeScript.eyeShut.transform.localScale = new Vector3(-1, 1, 1);
 
         int jumpAtk = InventoryManager.instance.GetGrindStat(GrindStat.Bounce);
-        jumpCount = 1 + (int)Mathf.Floor(jumpAtk / (float)25);
+        jumpCount = 1 + (int)Mathf.Floor(jumpAtk / 25f);
 
         highScore = SaveData.instance.myData.highScore;
 
@@ -2081,25 +2081,25 @@ public class CharacterScript : MonoBehaviour
     {
         Destroy(readyTextObject);
 
-        EventManager.StopListening("Swing", new UnityAction(Swing));
-        EventManager.StopListening("Launch", new UnityAction(Launch));
-        EventManager.StopListening("ExplodeCharacter", new UnityAction(ExplodeCharacter));
-        EventManager.StopListening("ActionButton", new UnityAction(ActionButton));
-        EventManager.StopListening("ActionButtonUp", new UnityAction(ActionButtonUp));
-        EventManager.StopListening("GameStateChanged", new UnityAction(GameStateChanged));
-        EventManager.StopListening("GetKey", new UnityAction(GetKey));
-        EventManager.StopListening("Band", new UnityAction(Band));
-        EventManager.StopListening("AutoFF", new UnityAction(AutoFF));
-        EventManager.StopListening("AutoFFOff", new UnityAction(AutoFFOff));
-        EventManager.StopListening("CharacterJump", new UnityAction(Jump));
-        EventManager.StopListening("HitObject", new UnityAction(DoFirstCollision));
-        EventManager.StopListening("CharacterJumpUp", new UnityAction(CharacterJumpUp));
-        EventManager.StopListening("CharacterJumpRight", new UnityAction(CharacterJumpRight));
-        EventManager.StopListening("CharacterJumpLeft", new UnityAction(CharacterJumpLeft));
-        EventManager.StopListening("CharacterJumpDown", new UnityAction(CharacterJumpDown));
-        EventManager.StopListening("BatReached", new UnityAction(BatReached));
-        EventManager.StopListening("CheckCheats", new UnityAction(CheckCheats));
+        EventManager.StopListening("Swing", Swing);
+        EventManager.StopListening("Launch", Launch);
+        EventManager.StopListening("ExplodeCharacter", ExplodeCharacter);
+        EventManager.StopListening("ActionButton", ActionButton);
+        EventManager.StopListening("ActionButtonUp", ActionButtonUp);
+        EventManager.StopListening("GameStateChanged", GameStateChanged);
+        EventManager.StopListening("GetKey", GetKey);
+        EventManager.StopListening("Band", Band);
+        EventManager.StopListening("AutoFF", AutoFF);
+        EventManager.StopListening("AutoFFOff", AutoFFOff);
+        EventManager.StopListening("CharacterJump", Jump);
+        EventManager.StopListening("HitObject", DoFirstCollision);
+        EventManager.StopListening("CharacterJumpUp", CharacterJumpUp);
+        EventManager.StopListening("CharacterJumpRight", CharacterJumpRight);
+        EventManager.StopListening("CharacterJumpLeft", CharacterJumpLeft);
+        EventManager.StopListening("CharacterJumpDown", CharacterJumpDown);
+        EventManager.StopListening("BatReached", BatReached);
+        EventManager.StopListening("CheckCheats", CheckCheats);
 
-        EventManager.StopListening("RefreshStartingDistance", new UnityAction(RefreshStartingDistance));
+        EventManager.StopListening("RefreshStartingDistance", RefreshStartingDistance);
     }
 }

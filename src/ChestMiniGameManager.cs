@@ -267,7 +267,7 @@ public class ChestMiniGameManager : MonoBehaviour
 			gemReward.enabled = false;
 			Destroy (grindableObject);
 			chest [chest.Count - 1].Init (grindableID);
-			grindableObject = Instantiate (grindablePrefab) as GameObject;
+			grindableObject = Instantiate (grindablePrefab);
 			grindableObject.transform.SetParent (grindableParent);
 			grindableObject.transform.localScale = Vector3.one * 0.55f;
 			grindableObject.GetComponent<RectTransform> ().anchoredPosition = Vector2.zero;
@@ -285,7 +285,7 @@ public class ChestMiniGameManager : MonoBehaviour
 			for (int i = 0; i < 3; i++) {
 				keys [i].enabled = false;
 			}
-			GameObject grindableChestPrefab = Instantiate (grindablePrefab) as GameObject;
+			GameObject grindableChestPrefab = Instantiate (grindablePrefab);
 			grindableChestPrefab.AddComponent<Wobble> ();
 			grindableChestPrefab.transform.SetParent (gameTransform);
 			grindableChestPrefab.transform.localPosition = new Vector3 (0, 28, 0);
@@ -305,7 +305,7 @@ public class ChestMiniGameManager : MonoBehaviour
 			if (newSeries && !overridenSeries) {
 				flashTextRoutine = StartCoroutine (FlashCompleteSetText ());
 
-				sparkleObject = Instantiate(Resources.Load<GameObject>("Particles/sparkleParticleSetComplete")) as GameObject;
+				sparkleObject = Instantiate(Resources.Load<GameObject>("Particles/sparkleParticleSetComplete"));
 				sparkleObject.transform.SetParent(gameTransform);
 				sparkleObject.transform.localPosition = Vector2.zero;
 			}
@@ -434,7 +434,7 @@ public class ChestMiniGameManager : MonoBehaviour
 				InventoryManager.instance.UnlockGrindable (GameVars.unlockCharacter);
 				InventoryManager.instance.SelectGrindable (GameVars.unlockCharacter);
 
-				GameObject completedSetPrefab = Instantiate(Resources.Load<GameObject>("Prefabs/CompletedSet")) as GameObject;
+				GameObject completedSetPrefab = Instantiate(Resources.Load<GameObject>("Prefabs/CompletedSet"));
 
 				yield return new WaitForSeconds (.2f);
 

@@ -118,7 +118,7 @@ public class GameManager : MonoBehaviour {
 			UIManager.instance.NoAds();
 
 
-			GameObject chosen = Instantiate(Resources.Load<GameObject>("Prefabs/ThankYouModal") as GameObject);
+			GameObject chosen = Instantiate(Resources.Load<GameObject>("Prefabs/ThankYouModal"));
 		}
 	}
 
@@ -279,7 +279,7 @@ public class GameManager : MonoBehaviour {
 		CameraScript.instance.SetFocus(CameraFocus.Customise);
 		MusicManager.instance.PlayLoop(MusicTrack.FirstGrindable);
 		yield return new WaitForSeconds(1f);
-		Instantiate(Resources.Load<GameObject>("Prefabs/Choose First Character") as GameObject);
+		Instantiate(Resources.Load<GameObject>("Prefabs/Choose First Character"));
 	}
 
 	private Coroutine initGameplayRoutine;
@@ -446,7 +446,7 @@ public class GameManager : MonoBehaviour {
 			yield return new WaitForSeconds(0.6f);
 			MusicManager.instance.Pause();
 			while(GameVars.setsUnlocked.Count > 0){
-				GameObject completedSetObject = Instantiate(Resources.Load<GameObject>("Prefabs/CompletedSet") as GameObject);
+				GameObject completedSetObject = Instantiate(Resources.Load<GameObject>("Prefabs/CompletedSet"));
 				CompletedSets completedSetCanvas = completedSetObject.GetComponent<CompletedSets>();
 				completedSetCanvas.setToShow = GameVars.setsUnlocked[0];
 				showingCompletedSets = true;
@@ -469,7 +469,7 @@ public class GameManager : MonoBehaviour {
 				MusicManager.instance.Pause();
 				InventoryManager.instance.UnlockGrindable(GameVars.wonGrindableInRun);
 				InventoryManager.instance.SelectGrindable(GameVars.wonGrindableInRun);
-				Instantiate(Resources.Load<GameObject>("Prefabs/CompletedSet") as GameObject);
+				Instantiate(Resources.Load<GameObject>("Prefabs/CompletedSet"));
 				showingCompletedSets = true;
 				while(showingCompletedSets){
 					yield return new WaitForSeconds(1f);
@@ -573,7 +573,7 @@ public class GameManager : MonoBehaviour {
 
 		//CALL FREE GIFT FIRST TIME ONLY
 		if(!showKeyGame && FTUE.IsStep(FTUE_STEP.EndOfFTUE) && !SaveData.instance.myData.seenFreeGiftOptIn && SaveData.instance.myData.hits >= 10){
-			Instantiate(Resources.Load<GameObject>("Prefabs/Free Gift Tomorrow") as GameObject);
+			Instantiate(Resources.Load<GameObject>("Prefabs/Free Gift Tomorrow"));
 			GameVars.showingFreeGiftTomorrow = true;
 			while(GameVars.showingFreeGiftTomorrow){
 				yield return null;
@@ -620,7 +620,7 @@ public class GameManager : MonoBehaviour {
 
 		if(canShowVideoWatch && GameVars.runsThisSession >= 2 && GameVars.gamePrompt <= 0){
 			//Show engine text to spend all your HC!
-			GameObject gm = Instantiate(Resources.Load<GameObject>("Prefabs/GameModal") as GameObject);
+			GameObject gm = Instantiate(Resources.Load<GameObject>("Prefabs/GameModal"));
 			gm.GetComponent<GameModal>().Init(1);
 		}
 		GameVars.gamePrompt--;
@@ -655,7 +655,7 @@ public class GameManager : MonoBehaviour {
 		if(!showKeyGame)
 		{
 			if(GameVars.newBatUnlocked){
-				Instantiate(Resources.Load<GameObject>("Prefabs/NewBatModal") as GameObject);
+				Instantiate(Resources.Load<GameObject>("Prefabs/NewBatModal"));
 
 				GameVars.newBatUnlocked = false;
 				GameVars.gamePrompt = 0;
@@ -679,21 +679,21 @@ public class GameManager : MonoBehaviour {
 		if(GameTests.instance.openSetCompleteScreen){
 			yield return new WaitForSeconds(2f);
 			MusicManager.instance.Pause();
-			Instantiate(Resources.Load<GameObject>("Prefabs/CompletedSet") as GameObject);
+			Instantiate(Resources.Load<GameObject>("Prefabs/CompletedSet"));
 		}
 
 
 
 		Destroy(highScoreLine);
 		if(currentScore > 0){
-			highScoreLine = Instantiate(Resources.Load<GameObject>("Prefabs/HighScoreCanvas") as GameObject);
+			highScoreLine = Instantiate(Resources.Load<GameObject>("Prefabs/HighScoreCanvas"));
 
 		}
 
 		Destroy(lastScoreLine);
 		int lastScore = SaveData.instance.myData.lastScore;
 		if(lastScore > 0 && lastScore != currentScore){
-			lastScoreLine = Instantiate(Resources.Load<GameObject>("Prefabs/LastGoCanvas") as GameObject);
+			lastScoreLine = Instantiate(Resources.Load<GameObject>("Prefabs/LastGoCanvas"));
 
 		}
 
@@ -730,7 +730,7 @@ public class GameManager : MonoBehaviour {
 	private IEnumerator OpenGrabber(){
 		TransitionManager.instance.DoTransitionIn();
 		yield return new WaitForSeconds(0.2f);
-		Instantiate(Resources.Load<GameObject>("Prefabs/GrabberGame") as GameObject);
+		Instantiate(Resources.Load<GameObject>("Prefabs/GrabberGame"));
 		yield return new WaitForSeconds(2f);
 		TransitionManager.instance.DoTransitionOut();
 	}

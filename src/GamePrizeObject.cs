@@ -97,7 +97,7 @@ public class GamePrizeObject : MonoBehaviour {
 			inSetEffect.transform.SetParent(_transform,false);
 			inSetEffect.transform.localPosition = Vector3.zero;
 			
-			GameObject starTrail = (GameObject)Instantiate(Resources.Load<GameObject>("Particles/StarTrail"));
+			GameObject starTrail = Instantiate(Resources.Load<GameObject>("Particles/StarTrail"));
 			starTrail.transform.SetParent(_transform,false);
 			
 			isInActiveSet = true;		

@@ -44,7 +44,7 @@ public class GiftManager : MonoBehaviour {
 			return;
 		}
 		givingGifts = true;
-		GameObject gi = Instantiate(giftPrefab) as GameObject;
+		GameObject gi = Instantiate(giftPrefab);
 
 		if (multiGiftList.Count > 0)
         {

@@ -328,7 +328,7 @@ public class GrabberGame : MonoBehaviour {
 
         for (int i = 0; i < renderAmount; i++) {
 
-            GameObject currencyImage = Instantiate((_currency == GameCurrency.HC) ? gemImage : coinImage) as GameObject;
+            GameObject currencyImage = Instantiate((_currency == GameCurrency.HC) ? gemImage : coinImage);
 
             currencyImage.transform.SetParent(canvasTransform);
 
@@ -424,7 +424,7 @@ public class GrabberGame : MonoBehaviour {
 
         for (int i = 0; i < 20; i++) {
 
-            GameObject gem = Instantiate(gemImage) as GameObject;
+            GameObject gem = Instantiate(gemImage);
 
             gem.transform.SetParent(canvasTransform);
 
@@ -1283,7 +1283,7 @@ public class GrabberGame : MonoBehaviour {
 
         for (int i = 0; i < prizeList.Count; i++) {
 
-            GameObject prizeObject = Instantiate(prizePrefab) as GameObject;
+            GameObject prizeObject = Instantiate(prizePrefab);
 
 
 

@@ -30,16 +30,16 @@ public class InGameObject
 		amount = _amount;
 		pos = _pos;
 		scale = ((!(_pos.y < 40f)) ? 2f : 1.25f);
-		isSpecial = ((int)currency == 0 && amount > 1);
+		isSpecial = (currency == GameCurrency.SC && amount > 1);
 	}
 
 	public InGameObject(GameCurrency _currency, Vector2 _pos)
 	{
 		currency = _currency;
-		amount = (((int)_currency != 0) ? UnityEngine.Random.Range(1, 5) : UnityEngine.Random.Range(2, 6));
+		amount = ((_currency != GameCurrency.SC) ? UnityEngine.Random.Range(1, 5) : UnityEngine.Random.Range(2, 6));
 		pos = _pos;
 		scale = ((!(_pos.y < 40f)) ? 2f : 1.25f);
-		isSpecial = ((int)currency == 0 && amount > 1);
+		isSpecial = (currency == GameCurrency.SC && amount > 1);
 	}
 
 	public InGameObject DeepCopy()

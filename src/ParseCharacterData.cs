@@ -159,9 +159,9 @@ public class ParseCharacterData : MonoBehaviour
                 }
                 charData.angel.pos = new Vector2((float)parsedCharData["angel"]["x"], (float)(-(int)parsedCharData["angel"]["y"]));
                 // haloDistance is stored negated, like the y coordinates.
-                charData.haloDistance = (int)-parsedCharData["angel"]["haloDistance"].AsInt;
+                charData.haloDistance = -parsedCharData["angel"]["haloDistance"].AsInt;
                 charData.name = (string)parsedCharData["name"];
-                charData.voice = (int)parsedCharData["voice"].AsInt;
+                charData.voice = parsedCharData["voice"].AsInt;
                 // Sprite ids must be unique across all series, because Add throws on a repeat.
                 Series.characterDictionary.Add(charData.id, charData);
                 // characters is indexed 0 to 3 by charNum, which resets after every fourth

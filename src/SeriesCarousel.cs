@@ -42,7 +42,7 @@ public class SeriesCarousel : MonoBehaviour, IPointerDownHandler, IPointerUpHand
 
         for (int i = 0; i < Series.data.Count; i++)        
         {
-            GameObject go = Instantiate(seriesText) as GameObject;
+            GameObject go = Instantiate(seriesText);
             Transform t = go.transform;
             go.GetComponent<Text>().text = Series.data[i].name;
             t.SetParent(contentContainer, false);

@@ -22,7 +22,7 @@ public class SetStandsGrindable : MonoBehaviour
             _newThing.transform.localPosition = Vector3.zero;
             _newThing.name = grindableID;
 
-            NPCGrindable _npc = _newThing.AddComponent<NPCGrindable>() as NPCGrindable;
+            NPCGrindable _npc = _newThing.AddComponent<NPCGrindable>();
             // The id is assigned after AddComponent returns, so the component's Awake runs before
             // it is set.
             _npc.id = grindableID;

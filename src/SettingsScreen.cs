@@ -37,11 +37,11 @@ public class SettingsScreen : MonoBehaviour
 
         GameObject _go;
 
-        _go = Instantiate(spacerPrefab) as GameObject;
+        _go = Instantiate(spacerPrefab);
         _go.transform.SetParent(contentContainer);
 
 
-        _go = Instantiate(cheatsPrefab) as GameObject;
+        _go = Instantiate(cheatsPrefab);
         _go.transform.SetParent(contentContainer);
     }
 
