@@ -377,9 +377,9 @@ public class BackgroundLayers : MonoBehaviour {
             {
                 if (layerParent.Key == currentScene)
                 {
-                    for (int gameObject = 0; gameObject < layerParent.Value.Count; gameObject++)
+                    for (int i = 0; i < layerParent.Value.Count; i++)
                     {
-                        layerParent.Value[gameObject].SetActive(false);
+                        layerParent.Value[i].SetActive(false);
                     }
                 }
             }

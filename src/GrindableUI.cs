@@ -48,44 +48,44 @@ public class GrindableUI : MonoBehaviour
 		myData = _data;
 		_transform = base.transform;
 		FaceData faceData = Faces.data[_data.faceType];
-		GameObject gameObject = new GameObject();
-		gameObject.name = "Character Sprite";
-		gameObject.transform.SetParent(_transform, false);
-		characterSprite = gameObject.AddComponent<SVGImage>();
+		GameObject characterObject = new GameObject();
+		characterObject.name = "Character Sprite";
+		characterObject.transform.SetParent(_transform, false);
+		characterSprite = characterObject.AddComponent<SVGImage>();
 		characterSprite.GetComponent<RectTransform>().sizeDelta = new Vector2(200f, 200f);
 		characterSprite.sprite = Resources.Load<Sprite>("CharacterAssets/objects/SVG/" + _data.sprite);
 		characterSprite.preserveAspect = true;
 		if (isUnlocked)
 		{
-			GameObject gameObject2 = new GameObject();
-			Transform transform = gameObject2.transform;
-			gameObject2.name = "Face";
-			transform.SetParent(gameObject.transform);
-			transform.localPosition = Vector3.zero;
-			transform.localPosition = new Vector3(_data.facePos.pos.x, _data.facePos.pos.y, 0f) / pixelsPerUnit2;
-			transform.localEulerAngles = new Vector3(0f, 0f, 0f - _data.facePos.rotation);
-			transform.localScale = new Vector3(_data.facePos.scale, _data.facePos.scale, _data.facePos.scale);
-			GameObject gameObject3 = new GameObject
+			GameObject faceObject = new GameObject();
+			Transform faceTransform = faceObject.transform;
+			faceObject.name = "Face";
+			faceTransform.SetParent(characterObject.transform);
+			faceTransform.localPosition = Vector3.zero;
+			faceTransform.localPosition = new Vector3(_data.facePos.pos.x, _data.facePos.pos.y, 0f) / pixelsPerUnit2;
+			faceTransform.localEulerAngles = new Vector3(0f, 0f, 0f - _data.facePos.rotation);
+			faceTransform.localScale = new Vector3(_data.facePos.scale, _data.facePos.scale, _data.facePos.scale);
+			GameObject eyesObject = new GameObject
 			{
 				name = "Eyes"
 			};
-			Transform transform2 = gameObject3.transform;
-			transform2.SetParent(transform, false);
-			transform2.localPosition = Vector3.zero;
-			transform2.localScale = Vector3.one;
-			GameObject gameObject4 = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Customise/EyeUI"));
-			Transform transform3 = gameObject4.transform;
-			transform3.SetParent(transform2, false);
-			leftEyeScript = gameObject4.GetComponent<EyeUIScript>();
+			Transform eyesTransform = eyesObject.transform;
+			eyesTransform.SetParent(faceTransform, false);
+			eyesTransform.localPosition = Vector3.zero;
+			eyesTransform.localScale = Vector3.one;
+			GameObject leftEyeObject = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Customise/EyeUI"));
+			Transform leftEye = leftEyeObject.transform;
+			leftEye.SetParent(eyesTransform, false);
+			leftEyeScript = leftEyeObject.GetComponent<EyeUIScript>();
 			leftEyeScript.Init();
-			GameObject gameObject5 = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Customise/EyeUI"));
-			rightEyeTransform = gameObject5.transform;
-			rightEyeTransform.SetParent(transform2, false);
-			rightEyeScript = gameObject5.GetComponent<EyeUIScript>();
+			GameObject rightEyeObject = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Customise/EyeUI"));
+			rightEyeTransform = rightEyeObject.transform;
+			rightEyeTransform.SetParent(eyesTransform, false);
+			rightEyeScript = rightEyeObject.GetComponent<EyeUIScript>();
 			rightEyeScript.Init();
-			transform3.localPosition = new Vector3(faceData.eyeLeft.pos.x, faceData.eyeLeft.pos.y, 0f) / pixelsPerUnit2;
+			leftEye.localPosition = new Vector3(faceData.eyeLeft.pos.x, faceData.eyeLeft.pos.y, 0f) / pixelsPerUnit2;
 			rightEyeTransform.localPosition = new Vector3(faceData.eyeRight.pos.x, faceData.eyeRight.pos.y, 0f) / pixelsPerUnit2;
-			transform3.localScale = Vector3.one * faceData.eyeLeft.scale * 0.4f;
+			leftEye.localScale = Vector3.one * faceData.eyeLeft.scale * 0.4f;
 			rightEyeTransform.localScale = Vector3.one * faceData.eyeRight.scale * 0.4f;
 			if (faceData.justPupils)
 			{
@@ -94,12 +94,12 @@ public class GrindableUI : MonoBehaviour
 			}
 			if (faceData.oneEye)
 			{
-				gameObject5.SetActive(false);
+				rightEyeObject.SetActive(false);
 			}
 			mouthImage = mouthTransform.GetComponent<SVGImage>();
 			mouthImage.sprite = mouthSprite;
 			mouthImage.enabled = true;
-			mouthTransform.SetParent(transform, false);
+			mouthTransform.SetParent(faceTransform, false);
 			mouthTransform.localPosition = new Vector3(faceData.mouth.pos.x, faceData.mouth.pos.y, 0f) / pixelsPerUnit2;
 			mouthTransform.localScale = new Vector3(faceData.mouth.scale, faceData.mouth.scale, faceData.mouth.scale);
 			mouthTransform.localEulerAngles = new Vector3(0f, 0f, 0f - faceData.mouth.rotation);
@@ -133,15 +133,15 @@ public class GrindableUI : MonoBehaviour
 
 	public void AddShadow()
 	{
-		GameObject gameObject = new GameObject("Shadow", new Type[1]
+		GameObject shadowObject = new GameObject("Shadow", new Type[1]
 		{
 			typeof(RectTransform)
 		});
-		gameObject.AddComponent<GameGrindableShadow>().myParent = _transform.gameObject.GetComponent<RectTransform>();
-		gameObject.transform.SetParent(_transform);
-		gameObject.transform.localScale = Vector2.one * 0.8f;
-		gameObject.transform.localPosition = Vector2.zero;
-		Image image = gameObject.AddComponent<Image>();
+		shadowObject.AddComponent<GameGrindableShadow>().myParent = _transform.gameObject.GetComponent<RectTransform>();
+		shadowObject.transform.SetParent(_transform);
+		shadowObject.transform.localScale = Vector2.one * 0.8f;
+		shadowObject.transform.localPosition = Vector2.zero;
+		Image image = shadowObject.AddComponent<Image>();
 		image.sprite = SpriteManager.instance.GetSprite(myData.id);
 		image.SetNativeSize();
 		Color color = Color.black;

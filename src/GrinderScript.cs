@@ -23,8 +23,7 @@ public class GrinderScript : MonoBehaviour
 		rot += 500f * Time.deltaTime;
 		for (int i = 0; i < grinders.Count; i++)
 		{
-			float num = -1f;
-			grindersRBs[i].angularVelocity = 100f * num;
+			grindersRBs[i].angularVelocity = -100f;
 		}
 	}
 }

@@ -40,29 +40,28 @@ public class HaloBloodScript : MonoBehaviour
 
 	private void ChangeHealth()
 	{
-		float num = 1f - GameVars.health;
-		Vector2 one = Vector2.one;
-		float num2 = 0.75f * num;
-		float a = Mathf.Clamp(0.5f * num - 0.5f, 0f, 1f);
-		Color color = blood1Color;
-		Color color2 = blood2Color;
-		Color color3 = blood1Color;
-		color.a = num2;
-		color2.a = num2;
-		color3.a = a;
+		float damage = 1f - GameVars.health;
+		float bloodAlpha = 0.75f * damage;
+		float fullScreenAlpha = Mathf.Clamp(0.5f * damage - 0.5f, 0f, 1f);
+		Color blood1Tint = blood1Color;
+		Color blood2Tint = blood2Color;
+		Color fullScreenTint = blood1Color;
+		blood1Tint.a = bloodAlpha;
+		blood2Tint.a = bloodAlpha;
+		fullScreenTint.a = fullScreenAlpha;
 		for (int i = 0; i < blood1List.Count; i++)
 		{
-			blood1List[i].color = color;
+			blood1List[i].color = blood1Tint;
 		}
 		for (int j = 0; j < blood2List.Count; j++)
 		{
-			blood2List[j].color = color2;
+			blood2List[j].color = blood2Tint;
 		}
 		for (int k = 0; k < transformList.Count; k++)
 		{
-			transformList[k].localScale = one;
+			transformList[k].localScale = Vector2.one;
 		}
-		fullScreenBlood.color = color3;
+		fullScreenBlood.color = fullScreenTint;
 	}
 
 	private void FixedUpdate()

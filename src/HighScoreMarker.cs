@@ -31,14 +31,14 @@ public class HighScoreMarker : MonoBehaviour
 		myRect = GetComponent<RectTransform>();
 		image.enabled = true;
 		_transform = base.transform;
-		int num = SaveData.instance.myData.highScore;
+		int score = SaveData.instance.myData.highScore;
 		if (isLastGo)
 		{
-			num = SaveData.instance.myData.lastScore;
+			score = SaveData.instance.myData.lastScore;
 		}
-		worldPos = new Vector3((float)num - (float)SaveData.instance.myData.startAt, 0f, 0f);
+		worldPos = new Vector3((float)score - (float)SaveData.instance.myData.startAt, 0f, 0f);
 		canvasRect.anchoredPosition = new Vector3(worldPos.x, 0f, 0f);
-		distanceText.text = LanguageManager.instance.MetreSuffix(num);
+		distanceText.text = LanguageManager.instance.MetreSuffix(score);
 	}
 
 	private void HighScoreReached()

@@ -16,14 +16,14 @@ public class InSetEffect : MonoBehaviour
 		while (true)
 		{
 			yield return new WaitForSeconds(UnityEngine.Random.Range(0.2f, 0.5f));
-			float num = UnityEngine.Random.Range(0f, 360f);
-			float b = UnityEngine.Random.Range(20, 50);
-			Vector2 power = LD.GetPower(num, b);
-			GameObject gameObject = Object.Instantiate(starPrefab);
-			gameObject.transform.SetParent(base.transform.parent.parent);
-			gameObject.transform.SetAsLastSibling();
-			gameObject.transform.position = base.transform.position + (Vector3)power;
-			gameObject.GetComponent<MiniGameStar>().myAngle = num;
+			float angle = UnityEngine.Random.Range(0f, 360f);
+			float distance = UnityEngine.Random.Range(20, 50);
+			Vector2 power = LD.GetPower(angle, distance);
+			GameObject star = Object.Instantiate(starPrefab);
+			star.transform.SetParent(base.transform.parent.parent);
+			star.transform.SetAsLastSibling();
+			star.transform.position = base.transform.position + (Vector3)power;
+			star.GetComponent<MiniGameStar>().myAngle = angle;
 		}
 	}
 

@@ -15,7 +15,7 @@ public class ScaleWithCamera : MonoBehaviour {
 	
 	void FixedUpdate () {
 		float multiplier = (Mathf.Clamp(-_cameraTransform.localPosition.z,100, 350) - 100) / 250;
-		float num = 1.5f + 2.5f * multiplier;
-		_rect.localScale = Vector2.one * num;
+		float scale = 1.5f + 2.5f * multiplier;
+		_rect.localScale = Vector2.one * scale;
 	}
 }
