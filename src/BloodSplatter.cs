@@ -70,26 +70,26 @@ public class BloodSplatter : MonoBehaviour
 
     void MakeDrip(Vector3 pos)
     {
-        float rot = Random.Range(1f, 2f);
+        float size = Random.Range(1f, 2f);
         int id = LD.FlipACoin() ? 1 : 2;
         GameObject g = Instantiate(Resources.Load<GameObject>("Prefabs/Splatter"));
         g.transform.SetParent(_transform);
         g.transform.localPosition = pos;
         Splatter splat = g.GetComponent<Splatter>();
         float scale = (g.transform.localPosition.z / 85);
-        splat.Init(id, (rot * scale)*0.5f);
+        splat.Init(id, (size * scale)*0.5f);
     }
 
     void MakeSplatter(Vector3 pos)
     {
-        float rot = Random.Range(1f, 6f);
+        float size = Random.Range(1f, 6f);
         int id = LD.FlipACoin() ? 1 : 2;
         GameObject g = Instantiate(splatPrefabs[Random.Range(0, splatPrefabs.Count)]);
         g.transform.SetParent(_transform);
         g.transform.localPosition = pos;
         g.transform.localEulerAngles = new Vector3(0, 0, Random.Range(0f, 360f));
         float scale = (g.transform.localPosition.z / 85);
-        g.transform.localScale = Vector3.one * rot * scale * 0.5f;
+        g.transform.localScale = Vector3.one * size * scale * 0.5f;
         SpriteMask splat = g.GetComponent<SpriteMask>();
         string layerName = id == 1 ? "Splats" : "SplatsBack";
         splat.backSortingLayerID = SortingLayer.NameToID(layerName);

@@ -1105,8 +1105,8 @@ public class CharacterScript : MonoBehaviour
 
         if (GameVars.characterInFlightAnimation)
         {
-            Vector2 vel = new Vector2(characterLaunchXPos, characterLaunchYPos);
-            float newHeading = LD.AngleOf(vel - lastPos) - 90;
+            Vector2 pos = new Vector2(characterLaunchXPos, characterLaunchYPos);
+            float newHeading = LD.AngleOf(pos - lastPos) - 90;
 
             heading.Actual = newHeading;
 
@@ -1120,7 +1120,7 @@ public class CharacterScript : MonoBehaviour
                 heading.GetEased(0.1f);
             }
 
-            lastPos = vel;
+            lastPos = pos;
         }
 
         eyesScale.GetEased(0.2f);

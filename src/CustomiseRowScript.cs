@@ -114,12 +114,12 @@ public class CustomiseRowScript : MonoBehaviour
 
         var t = LanguageManager.instance.Get("setCount2");
         setCount.text = string.Format(t, unlockCount, 4);
-        bool oneCondition = unlockCount >= 4;
+        bool setComplete = unlockCount >= 4;
 
-        checkbox.enabled = !oneCondition;
-        checkboxChecked.enabled = oneCondition;
+        checkbox.enabled = !setComplete;
+        checkboxChecked.enabled = setComplete;
 
-        SetCompleted(oneCondition);
+        SetCompleted(setComplete);
     }
 
     private void OnDestroy()

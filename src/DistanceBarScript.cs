@@ -224,9 +224,9 @@ public class DistanceBarScript : MonoBehaviour
 
     public void BigScale(bool _cond)
     {
-        float differnce = currentDistanceContainer.localScale.x;
+        float currentScale = currentDistanceContainer.localScale.x;
         float target = _cond ? 2 : 1;
-        LD.ValueTo(ChangeDistanceScale, iTween.Hash("time", 0.2f, "from", differnce, "to", target, "onupdate", "ChangeDistanceScale", "easetype", iTween.EaseType.easeInOutQuad));
+        LD.ValueTo(ChangeDistanceScale, iTween.Hash("time", 0.2f, "from", currentScale, "to", target, "onupdate", "ChangeDistanceScale", "easetype", iTween.EaseType.easeInOutQuad));
         if (SaveData.instance.myData.highScore > 0)
         {
             highScoreContainer.gameObject.SetActive(!_cond);

@@ -39,10 +39,10 @@ public class FloorBits : MonoBehaviour {
         midNum = Mathf.FloorToInt (chunksToRender * 0.5f);
 
         for (int i = 0; i < chunksToRender; i++) {
-            GameObject spawnermaker = Instantiate (prefabs[Random.Range (0, prefabs.Length)]);
+            GameObject floorBit = Instantiate (prefabs[Random.Range (0, prefabs.Length)]);
 
             // setting sorting order
-            var spriteRenderers = spawnermaker.GetComponentsInChildren<SpriteRenderer> ();
+            var spriteRenderers = floorBit.GetComponentsInChildren<SpriteRenderer> ();
             for (int s = 0; s < spriteRenderers.Length; s++) {
                 SpriteRenderer sRenderer = spriteRenderers[s];
                 // A sprite's order is minus its rounded local z, so z = 3 gives -3 and sprites
@@ -50,11 +50,11 @@ public class FloorBits : MonoBehaviour {
                 sRenderer.sortingOrder = -(Mathf.RoundToInt (sRenderer.transform.localPosition.z));
             }
 
-            spawnermaker.transform.SetParent (_transform);
+            floorBit.transform.SetParent (_transform);
             float x = (i - midNum) * chunkWidth;
-            spawnermaker.transform.localPosition = new Vector3 (x, 0f, 0f);
+            floorBit.transform.localPosition = new Vector3 (x, 0f, 0f);
 
-            transforms.Add (spawnermaker.transform);
+            transforms.Add (floorBit.transform);
         }
 
         midTransform = transforms[midNum];

@@ -557,11 +557,11 @@ public class GameManager : MonoBehaviour {
 			MusicManager.instance.SetActiveLoop(0);
 		}
 
-		int hc = InventoryManager.instance.GetCurrency(GameCurrency.SC);
+		int sc = InventoryManager.instance.GetCurrency(GameCurrency.SC);
 
 		int upgradeCost = UpgradeCost.GetCost(GrindStat.Power,powerLevel);
 
-		bool canAfford = hc >= upgradeCost;
+		bool canAfford = sc >= upgradeCost;
 		if(GameVars.noHighScoreCount >= 2 && SaveData.instance.myData.freeUpgradeAds < 6 && !canAfford){
 			GameVars.freePowerUpgrade = true;
 			GameVars.noHighScoreCount = 0;

@@ -1191,7 +1191,7 @@ public class GrabberGame : MonoBehaviour {
 
         List<string> prizeIdList = GrindablePages.GetGrindableIDsForPrizes(10);
 
-        List<string> inSetList = GrindablePages.GetUnlockedGrindablesFromActiveSet();
+        List<string> inSetList = GrindablePages.GetLockedGrindablesFromActiveSet();
 
 
 

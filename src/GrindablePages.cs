@@ -237,7 +237,7 @@ public static class GrindablePages
         return locked;
     }
 
-    public static List<string> GetUnlockedGrindablesFromActiveSet()
+    public static List<string> GetLockedGrindablesFromActiveSet()
     {
         List<string> ids = new List<string>();
 
@@ -257,7 +257,7 @@ public static class GrindablePages
     {
         List<string> ids = new List<string>();
 
-        List<string> activeSetIds = GetUnlockedGrindablesFromActiveSet();
+        List<string> activeSetIds = GetLockedGrindablesFromActiveSet();
         if (activeSetIds.Count > 0)
         {
             ids.Add(activeSetIds[0]);
@@ -502,7 +502,7 @@ public static class GrindablePages
     {
         SeriesStat newStat = new SeriesStat();
         List<CharacterCategory> pageList = GetPageList(_type);
-        int society = 0;
+        int completeSets = 0;
         for (int i = 0; i < pageList.Count; i++)
         {
             int current = 0;
@@ -516,11 +516,11 @@ public static class GrindablePages
 
             if (current == 4)
             {
-                society += 1;
+                completeSets += 1;
             }
         }
         newStat.total = pageList.Count;
-        newStat.unlocked = society;
+        newStat.unlocked = completeSets;
         return newStat;
     }
 

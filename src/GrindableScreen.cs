@@ -139,7 +139,7 @@ public class GrindableScreen : MonoBehaviour
         UpdateCurrency();
         UpdateGrindableScreen();
 
-        List<string> _unlockedCharacters = new List<string>();
+        List<string> _pageCharacters = new List<string>();
      
         for (int _i = 0; _i < 4; _i++)
         {
@@ -168,7 +168,7 @@ public class GrindableScreen : MonoBehaviour
                 _chosenCharacter = GrindablePages.GetRandomCharacterFromType(_type);
             }
 
-            _unlockedCharacters.Add(_chosenCharacter);
+            _pageCharacters.Add(_chosenCharacter);
 
         }
 
@@ -185,7 +185,7 @@ public class GrindableScreen : MonoBehaviour
                 _pageImageObj.transform.SetParent(scrollerContainer); 
                 _pageImageObj.transform.localPosition = new Vector2(_count * scrollerGap, 0);
                 _pageImageObj.transform.localScale = Vector3.one * 0.85f;
-                _pageImageObj.GetComponent<GrindablePageImage>().Init(_i, _unlockedCharacters[_i]);
+                _pageImageObj.GetComponent<GrindablePageImage>().Init(_i, _pageCharacters[_i]);
 
                 _count++;
             }

@@ -13,15 +13,15 @@ public class SetStands : MonoBehaviour
     public void Init()
     {
         transform.localPosition = new Vector3(-6.75f, 0, 50);
-        CharacterCategory _series = Series.GetCategory(GameVars.activeCharacterData.categoryID);
+        CharacterCategory _category = Series.GetCategory(GameVars.activeCharacterData.categoryID);
         string _activeId = GameVars.activeCharacterData.id;
 
         // The active character is skipped, so later characters move down one stand. The stands
         // list needs one entry for each other character in the category.
         int _standIndex = 0;
-        for (int i = 0; i < _series.characters.Length; i++)
+        for (int i = 0; i < _category.characters.Length; i++)
         {
-            string _thisId = _series.characters[i].id;
+            string _thisId = _category.characters[i].id;
 
             if (_thisId == _activeId)
             {

@@ -166,14 +166,14 @@ public class SettingsScreen : MonoBehaviour
     {
         string _id = "";
 
-        CharacterCategory _series = Series.GetCategory(GameVars.activeCharacterData.categoryID);
+        CharacterCategory _category = Series.GetCategory(GameVars.activeCharacterData.categoryID);
         List<string> _lockedIDs = new List<string>();
 
-        for (int i = 0; i < _series.characters.Length; i++)
+        for (int i = 0; i < _category.characters.Length; i++)
         {
-            if (InventoryManager.instance.IsGrindableUnlocked(_series.characters[i].id) == false)
+            if (InventoryManager.instance.IsGrindableUnlocked(_category.characters[i].id) == false)
             {
-                _lockedIDs.Add(_series.characters[i].id);
+                _lockedIDs.Add(_category.characters[i].id);
             }
         }
 

@@ -16,7 +16,7 @@ public class SettingsToggle : MonoBehaviour
     /// A local copy of the saved flag. Toggle flips this copy and writes it back, so
     /// LanguageChanged must load it from the save data first.
     /// </summary>
-    private bool myVar;
+    private bool isOn;
 
     public void Start()
     {
@@ -30,29 +30,29 @@ public class SettingsToggle : MonoBehaviour
         switch (myOption)
         {
             case SettingsOption.sfx:
-                myVar = SaveData.instance.myData.sfxEnabled;
+                isOn = SaveData.instance.myData.sfxEnabled;
                 break;
             case SettingsOption.music:
-                myVar = SaveData.instance.myData.musicEnabled;
+                isOn = SaveData.instance.myData.musicEnabled;
                 break;
             case SettingsOption.vibration:
-                myVar = SaveData.instance.myData.vibrationEnabled;
+                isOn = SaveData.instance.myData.vibrationEnabled;
                 break;
         }
 
-        myToggler.UpdateCheckbox(myVar);
+        myToggler.UpdateCheckbox(isOn);
     }
 
     public void Toggle()
     {
-        myVar = !myVar;
+        isOn = !isOn;
 
         switch (myOption)
         {
             case SettingsOption.sfx:
-                SaveData.instance.myData.sfxEnabled = myVar;
+                SaveData.instance.myData.sfxEnabled = isOn;
 
-                if (myVar == true)
+                if (isOn == true)
                 {
                     // Turning sound effects on starts the birds sound, and turning them off stops
                     // it.
@@ -67,9 +67,9 @@ public class SettingsToggle : MonoBehaviour
 
             case SettingsOption.music:
 
-                SaveData.instance.myData.musicEnabled = myVar;
+                SaveData.instance.myData.musicEnabled = isOn;
 
-                if (myVar == true)
+                if (isOn == true)
                 {
                     // Music is muted with volume 0 rather than stopped.
                     MusicManager.instance.SetVolume(1);
@@ -83,14 +83,14 @@ public class SettingsToggle : MonoBehaviour
 
             case SettingsOption.vibration:
                 // Vibration is only stored here.
-                SaveData.instance.myData.vibrationEnabled = myVar;
+                SaveData.instance.myData.vibrationEnabled = isOn;
                 break;
         }
 
         
         // Each toggle saves straight away, so the choice persists without a later save.
         SaveData.instance.Save();
-        myToggler.UpdateCheckbox(myVar);
+        myToggler.UpdateCheckbox(isOn);
     }
 
     private void OnDestroy()

@@ -68,9 +68,9 @@ public class TouchPickupScript : MonoBehaviour
     {
         if(character != null)
         {
-            Vector2 charDiff = character.localPosition;
+            Vector2 charPos = character.localPosition;
 
-            Vector2 changeInPos = charDiff - characterPos;
+            Vector2 changeInPos = charPos - characterPos;
 
             speedCount++;
 
@@ -80,10 +80,10 @@ public class TouchPickupScript : MonoBehaviour
             }
 
             myPos.x += mySpeed;
-            myPos.y = charDiff.y + (5f + Mathf.Sin(yOffset + Time.time) * 5f);
+            myPos.y = charPos.y + (5f + Mathf.Sin(yOffset + Time.time) * 5f);
 
             transform.localPosition = myPos;
-            characterPos = charDiff;
+            characterPos = charPos;
         }
     }
 

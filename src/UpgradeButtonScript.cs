@@ -187,12 +187,12 @@ public class UpgradeButtonScript : MonoBehaviour {
     int power = InventoryManager.instance.GetGrindStat(GrindStat.Power);
     myPrice = UpgradeCost.GetCost(myStat, myValue);
 
-    bool purchasableButtonPressed = myPrice <= InventoryManager.instance.GetCurrency(GameCurrency.SC);
+    bool canAfford = myPrice <= InventoryManager.instance.GetCurrency(GameCurrency.SC);
     bool gameManagerExists = GameManager.instance != null;
     bool canHaveFreeUpgrade = gameManagerExists && GameManager.instance.CanHaveFreeUpgrade(myStat);
 
     
-    if (!purchasableButtonPressed && GameVars.canHaveFreeUpgrade && GameVars.freeUpgrade == myStat) {
+    if (!canAfford && GameVars.canHaveFreeUpgrade && GameVars.freeUpgrade == myStat) {
       print("here?");
       myPrice = 0;
     }
@@ -202,7 +202,7 @@ public class UpgradeButtonScript : MonoBehaviour {
 
     if (gameObject.activeInHierarchy) {
 
-      if (canHaveFreeUpgrade && power > 1 && myStat != GrindStat.Jump && !purchasableButtonPressed && SaveData.instance.myData.freeUpgradeAds < 6) {
+      if (canHaveFreeUpgrade && power > 1 && myStat != GrindStat.Jump && !canAfford && SaveData.instance.myData.freeUpgradeAds < 6) {
         setToFreeRoutine = StartCoroutine(SetToFreeSequence());
       }
 

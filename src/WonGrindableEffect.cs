@@ -17,26 +17,26 @@ public class WonGrindableEffect : MonoBehaviour {
 	}
 
 	IEnumerator ScaleEffect () {
-		float scaleTo = UnityEngine.Random.Range(0.3f, 0.6f);
+		float time = UnityEngine.Random.Range(0.3f, 0.6f);
 
 		yield return new WaitForSeconds(UnityEngine.Random.Range(0f, 0.5f));
 
 		while (true) {
 			iTween.ScaleTo(gameObject, iTween.Hash(
-				"time", scaleTo,
+				"time", time,
 				"scale", Vector3.one * 1.25f,
 				"easetype", iTween.EaseType.easeInOutQuad
 			));
 
-			yield return new WaitForSeconds(scaleTo);
+			yield return new WaitForSeconds(time);
 
 			iTween.ScaleTo(gameObject, iTween.Hash(
-				"time", scaleTo,
+				"time", time,
 				"scale", Vector3.one * 0.8f,
 				"easetype", iTween.EaseType.easeInOutQuad
 			));
 
-			yield return new WaitForSeconds(scaleTo);
+			yield return new WaitForSeconds(time);
 		} 
 
 	}
